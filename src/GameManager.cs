@@ -318,7 +318,7 @@ public class GameManager : MonoBehaviour
                 {
                     // A failed check marks the server as down rather than switching to a local
                     // account.
-                    aNetworkProtocol.SetServerStatus(false);
+//Y
                 }
             });
         }
@@ -794,6 +794,7 @@ public class GameManager : MonoBehaviour
                 
                 vHttpNetwork.ResetIndicator();
                 vUserData.SetAccountChoice(true);
+//X
                 LoadLobby();
             }
             else // 가입이력이 없는 서버(게스트) -> FACEBOOK or GAMECENTER 계정에 로컬 정보를 매핑

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Service object of GameManager with no members here (only its gameObject is used).
+/// </summary>
+public class GameLogger : MonoBehaviour
+{
+}

@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Facebook.Unity;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Sign-in and account sync, resume, options and the server's part of the scene flow and user data,
+/// through the host against the server stand-in run in-process.</summary>
+[Collection("Engine")]
+public class SignInTests : IDisposable
+{
+	private readonly GameServer mServer = new GameServer();
+	private readonly string mPrefs = Path.Combine(Path.GetTempPath(), "signin-" + Path.GetRandomFileName() + ".json");
+
+	public SignInTests()
+	{
+		mServer.Start(0);
+	}
+
+	public void Dispose()
+	{
+		mServer.Stop();
+		FB.LogOut();
+		File.Delete(mPrefs);
+	}
+
+	private GameManager _Start()
+	{
+		GameHost.Configure(mServer.Address, mPrefs, "1.2.3", 1080, 1920, "device-1");
+		GameHost.Start();
+		return GameManager.main;
+	}
+
+	private void _RestartServer()
+	{
+		mServer.Start(new Uri(mServer.Address).Port);
+	}
+
+	private Dictionary<string, object> _Account()
+	{
+		return mServer.Accounts[GameManager.main.aAccountGuid];
+	}
+
+	private int _Count(string pRequest)
+	{
+		return mServer.Requests.Count(r => r == pRequest);
+	}
+
+	[Fact]
+	public void FirstAccountTakesServerData_SameAccountSendsLocalStatsThenTakesServerCopyAndGoesToLobby()
+	{
+		GameManager lManager = _Start();
+		Assert.Equal("scene=Stage", GameHost.Status());
+		Dictionary<string, object> lAccount = Assert.Single(mServer.Accounts).Value;
+		Assert.Equal(lAccount["BRIBEVEL_LOGIN_ID"], lManager.aAccountGuid);
+		Assert.Equal(PPFAccount.ACCOUNT_TYPE.GUEST, lManager.aAccountType);
+		Assert.True(lManager.vHttpNetwork.aIsConnected);
+		Assert.Equal(1, lManager.aBalanceNo);					// GSN 1 % 2
+		Assert.Equal(0, (int)lManager.vUserData.aGold);			// the server's gold, not the start gold
+		Assert.Equal(0L, lAccount["PLAY_COUNT"]);				// this first play is kept on the device only
+		GameHost.Run("quit");
+
+		lAccount["NICKNAME"] = "ServerName";
+		_Start();
+		Assert.StartsWith("scene=Lobby", GameHost.Status());
+		Assert.Equal(1L, lAccount["PLAY_COUNT"]);
+		Assert.Equal("ServerName", GameManager.main.vUserData.aDisplayName);
+		Assert.True(mServer.Requests.LastIndexOf("Request_SyncPlayer") < mServer.Requests.LastIndexOf("Request_GameUserInfo"));
+	}
+
+	[Fact]
+	public void OldSaveOnNewServerAccount_MapsTheMigrationValuesUpAndDropsTheOldSave()
+	{
+		GameHost.Configure(mServer.Address, mPrefs, "1.2.3", 1080, 1920, "device-1");
+		PlayerPrefs.SetInt("Test_CharacterCount", 2);
+		PlayerPrefs.SetString("Test_CharacterSpecName0", "DefaultPlayerCharacter");
+		PlayerPrefs.SetString("Test_CharacterSpecName1", "CatCharacter");
+		PlayerPrefs.SetString("Test_DisplayName", "OldName");
+		PlayerPrefs.SetInt("Test_Gold", 777);
+		PlayerPrefs.SetInt("Test_PlayCount", 9);
+		PlayerPrefs.Save();
+
+		GameManager lManager = _Start();
+		Assert.StartsWith("scene=Lobby", GameHost.Status());
+		Dictionary<string, object> lAccount = _Account();
+		Assert.Equal("OldName", lAccount["NICKNAME"]);
+		Assert.Equal(777L, lAccount["GOLD"]);
+		Assert.Equal(9L, lAccount["PLAY_COUNT"]);
+		Assert.Equal(11L, lAccount["CHAR_STATE"]);				// 1001 and 2001
+		Assert.Equal(123L, lAccount["GAME_VERSION"]);
+		Assert.False(lManager.vUserData.NeedMigration());
+		Assert.Equal(777, (int)lManager.vUserData.aGold);
+	}
+
+	[Fact]
+	public void LocalAccountAgainstExistingOnlineAccount_OpensAccountPopupAndClosingItMapsTheLocalData()
+	{
+		FB.LogInWithReadPermissions();
+		_Start();												// another install: makes the Facebook account
+		Dictionary<string, object> lAccount = Assert.Single(mServer.Accounts).Value;
+		Assert.Equal(2L, lAccount["ACCOUNT_TYPE"]);
+		File.Delete(mPrefs);
+		mServer.Stop();
+		_Start();												// this install plays offline once
+		GameHost.Run("quit");
+
+		_RestartServer();
+		GameManager lManager = _Start();
+		Assert.Contains("panels=[AccountPopup]", GameHost.Status());
+		Assert.Equal("Player1", lManager.vUserData.aTempNickname);
+		Assert.Equal(PPFAccount.ACCOUNT_TYPE.LOCAL, lManager.aAccountType);
+		Assert.Equal(0L, lAccount["PLAY_COUNT"]);
+
+		Assert.DoesNotContain("AccountPopup", GameHost.Run("tap ButtonClose_AccountPopup"));
+		Assert.Equal(1L, lAccount["PLAY_COUNT"]);
+		Assert.Equal(lAccount["BRIBEVEL_LOGIN_ID"], lManager.aAccountGuid);
+		Assert.Equal(PPFAccount.ACCOUNT_TYPE.ONLINE, lManager.aAccountType);
+	}
+
+	[Fact]
+	public void ResumeInLobbyBackOnline_SignsInAgainAndMapsLocalData_FailedCheckMarksServerDown()
+	{
+		mServer.Stop();
+		GameManager lManager = _Start();
+		Assert.Equal(PPFAccount.ACCOUNT_TYPE.LOCAL, lManager.aAccountType);
+		lManager.LoadLobby();
+		GameHost.Run("pause");
+		GameHost.Run("resume");
+		Assert.False(lManager.vHttpNetwork.aIsConnected);
+
+		_RestartServer();
+		Assert.StartsWith("scene=Lobby", GameHost.Run("resume"));
+		Assert.True(lManager.vHttpNetwork.aIsConnected);
+		Assert.False(lManager.vHttpNetwork.vIndicator.activeSelf);
+		Assert.Equal(PPFAccount.ACCOUNT_TYPE.GUEST, lManager.aAccountType);
+		Dictionary<string, object> lAccount = _Account();
+		Assert.Equal(1L, lAccount["PLAY_COUNT"]);
+		Assert.Equal((long)GameConfig.get.aStartGold, lAccount["GOLD"]);
+		Assert.Equal(1L, lAccount["CHAR_STATE"]);
+
+		mServer.Stop();
+		GameHost.Run("resume");
+		Assert.False(lManager.vHttpNetwork.aIsConnected);
+	}
+
+	[Fact]
+	public void TryConnectNetworkAndCheckAlive_LocalWhileServerDown_SignInFailureFallsBackToLocal()
+	{
+		mServer.Stop();
+		GameManager lManager = _Start();
+		string lError = null;
+		lManager.CheckAlive((pError, pResult) => lError = pError);
+		Assert.Equal("-1", lError);
+		lManager.TryConnectNetwork();							// down: the local account starts again
+		GameHost.Run("wait 0.1");
+		Assert.Equal(2, (int)lManager.vUserData.aPlayCount);
+		Assert.Equal(PPFAccount.ACCOUNT_TYPE.LOCAL, lManager.aAccountType);
+
+		_RestartServer();
+		lManager.TryConnectNetwork();
+		GameHost.Run("wait 0.1");
+		Assert.True(lManager.vHttpNetwork.aIsConnected);
+		Assert.Equal(PPFAccount.ACCOUNT_TYPE.GUEST, lManager.aAccountType);
+		lManager.CheckAlive((pError, pResult) => lError = pError);
+		Assert.Null(lError);
+
+		mServer.Stop();
+		lManager.vHttpNetwork.SetIndicator();
+		lManager.vGameAuthenticate.RequestAuthInfo();
+		Assert.False(lManager.vHttpNetwork.aIsConnected);
+		Assert.False(lManager.vHttpNetwork.vIndicator.activeSelf);
+		Assert.False(lManager.vGameAuthenticate.aIsLogInProcess);
+	}
+
+	[Fact]
+	public void Options_AirplaneModeOnDisconnectsOffSignsInAgain_KeptAcrossRestart()
+	{
+		GameManager lManager = _Start();
+		lManager.SetAirplaneModeOption(true);
+		Assert.False(lManager.vHttpNetwork.aIsConnected);
+		Assert.False(lManager.vMoreGame.gameObject.activeSelf);
+		int lRequests = mServer.Requests.Count;
+		string lError = null;
+		lManager.aNetworkProtocol.Request_GameUserInfo((pError, pResult) => lError = pError);
+		Assert.Equal("-1", lError);
+		Assert.Equal(lRequests, mServer.Requests.Count);
+
+		lManager.SetAirplaneModeOption(false);
+		Assert.True(lManager.vHttpNetwork.aIsConnected);
+		Assert.True(lManager.vMoreGame.gameObject.activeSelf);
+		Assert.Equal(2, _Count("Request_Online_Login"));
+
+		lManager.SetAirplaneModeOption(true);
+		lManager.SetLocalizingLanguage(LocalizingLanguage.Korean);
+		lManager.SetEffectOption(true);
+		lManager.SetLightOption(true);
+		lManager.SetGameMode(GameMode.NoLimit);
+		GameHost.Run("quit");
+		lManager = _Start();
+		Assert.True(lManager.aIsAirplaneModeOn && lManager.aIsEffectOn && lManager.aIsLightOn);
+		Assert.Equal(LocalizingLanguage.Korean, LocalizingTable.get.aLanguage);
+		Assert.Equal(GameMode.TimeAttack, lManager.aGameMode);	// LoadPlay always sets TimeAttack
+		Assert.False(lManager.vMoreGame.gameObject.activeSelf);
+		Assert.Equal(2, _Count("Request_Online_Login"));
+	}
+
+	[Fact]
+	public void StartGameReportsAChangedCharacter_QuitToLobbyTakesTheServerCopyFirst()
+	{
+		GameManager lManager = _Start();
+		JumpCharacterSpec lCat = JumpCharacterSpecTable.get.FindSpec("CatCharacter");
+		lManager.vUserData.UnlockCharacter(lCat);
+		lManager.vUserData.SetPlayerCharacter(lCat);
+		lManager.StartGame();
+		GameHost.Run("wait 0.1");
+		Assert.Equal(2001L, _Account()["CHAR_SELECTION"]);
+
+		_Account()["NICKNAME"] = "ServerName";
+		lManager.QuitToLobby();
+		Assert.StartsWith("scene=Lobby", GameHost.Run("wait 0.1"));
+		Assert.Equal("ServerName", lManager.vUserData.aDisplayName);
+		lManager.StartGame();									// the same character: not reported
+		Assert.Equal(1, _Count("Request_Current_Character"));
+
+		mServer.Stop();
+		GameHost.Run("wait 0.1");
+		lManager.QuitToLobby();
+		Assert.StartsWith("scene=Lobby", GameHost.Run("wait 0.1"));
+		Assert.Equal("ServerName", lManager.vUserData.aDisplayName);
+	}
+
+	[Fact]
+	public void ChangeGold_ServerKindAppliesTheServerTotal_LocalKindsStayLocal()
+	{
+		GameManager lManager = _Start();
+		_Account()["GOLD"] = 1000L;
+		lManager.vUserData.ChangeGold(GameNetworkProtocol.GoldChangeType.EventReward, 100);
+		Assert.Equal(1100, (int)lManager.vUserData.aGold);
+		Assert.Equal(1100L, _Account()["GOLD"]);
+
+		lManager.vUserData.ChangeGold(GameNetworkProtocol.GoldChangeType.PlayReward, 50);
+		Assert.Equal(1150, (int)lManager.vUserData.aGold);
+		Assert.Equal(1100L, _Account()["GOLD"]);
+
+		mServer.Stop();
+		lManager.vUserData.ChangeGold(GameNetworkProtocol.GoldChangeType.EventReward, 10);
+		Assert.Equal(1160, (int)lManager.vUserData.aGold);
+	}
+}
