@@ -8,6 +8,7 @@
 //              every other popup P: ButtonClose_P (e.g. ButtonClose_Shop, ButtonClose_PopUp_PurchaseNoChar,
 //              ButtonClose_Popup_NameChangeWanning, ButtonClose_AccountPopup, ButtonClose_PopUp_PopUpRestoreComp)
 //   achievement popups: ButtonCloseAchieve, ButtonCloseAchieveOffline
+// A popup's buttons are reached only while it is open; ButtonUpgrade/ButtonReturn only where that rank exists.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

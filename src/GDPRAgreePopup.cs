@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// </summary>
 public class GDPRAgreePopup : MonoBehaviour
 {
-    public const string cGDPRAgreePrefKey = "GDPRAgree";
+    private const string cGDPRAgreePrefKey = "GDPRAgree";
 
     public Text vConsentText;
 

@@ -318,7 +318,7 @@ public class GameManager : MonoBehaviour
                 {
                     // A failed check marks the server as down rather than switching to a local
                     // account.
-//Y
+                    aNetworkProtocol.SetServerStatus(false);
                 }
             });
         }
@@ -794,7 +794,7 @@ public class GameManager : MonoBehaviour
                 
                 vHttpNetwork.ResetIndicator();
                 vUserData.SetAccountChoice(true);
-//X
+                StartCoroutine(_LoadAccountMapping());
                 LoadLobby();
             }
             else // 가입이력이 없는 서버(게스트) -> FACEBOOK or GAMECENTER 계정에 로컬 정보를 매핑
@@ -1124,8 +1124,6 @@ public class GameManager : MonoBehaviour
     {
         Logger.Log(name + " | OnIABPurchaseSuccess : - " + pStoreProductId + " : " + pReceipt);
 
-        LobbyClassBridge.lobbyControl.SetCurrentUnlockType(GameNetworkProtocol.CharacterUnlockType.IAB);
-
         // The continue product belongs to a running stage, not to the lobby. Without a Stage
         // object the receipt is only logged.
         if(pStoreProductId == GameConfig.get.aContinueProductName)
@@ -1141,6 +1139,7 @@ public class GameManager : MonoBehaviour
         }
         else if (LobbyClassBridge.lobbyControl.SetBribevelIABReceipt(pStoreProductId, pReceipt) == true)
         {
+            LobbyClassBridge.lobbyControl.SetCurrentUnlockType(GameNetworkProtocol.CharacterUnlockType.IAB);
             StartCoroutine(LobbyClassBridge.lobbyControl._RequestUnlockCharacter());
         }
         else

@@ -11,217 +11,218 @@ using Xunit;
 [Collection("Engine")]
 public class PluginTests : IDisposable
 {
-    private readonly List<string> mLogs = new List<string>();
+	private readonly List<string> mLogs = new List<string>();
 
-    public PluginTests() { Application.logMessageReceived += _OnLog; }
-    public void Dispose() { Application.logMessageReceived -= _OnLog; }
-    private void _OnLog(string pText, string pStack, LogType pType) { mLogs.Add(pText); }
+	public PluginTests() { Application.logMessageReceived += _OnLog; }
+	public void Dispose() { Application.logMessageReceived -= _OnLog; }
+	private void _OnLog(string pText, string pStack, LogType pType) { mLogs.Add(pText); }
 
-    private static string NewPrefsFile() { return Path.Combine(Path.GetTempPath(), "plugin-" + Guid.NewGuid().ToString("N") + ".json"); }
+	private static string NewPrefsFile() { return Path.Combine(Path.GetTempPath(), "plugin-" + Guid.NewGuid().ToString("N") + ".json"); }
 
-    private static void Boot(string pPrefsFile)
-    {
-        GameHost.Configure(null, pPrefsFile, "1.2.3", 1080, 1920, "device-1");
-        GameHost.Start();
-    }
+	private static void Boot(string pPrefsFile)
+	{
+		GameHost.Configure(null, pPrefsFile, "1.2.3", 1080, 1920, "device-1");
+		GameHost.Start();
+	}
 
-    private static GoogleAnalyticsV3 GA { get { return GameManager.main.vAnalytics.vGoogleAnalyticsV3; } }
+	private static GoogleAnalyticsV3 GA { get { return GameManager.main.vAnalytics.vGoogleAnalyticsV3; } }
 
-    private static string[] Events(string pCategory)
-    {
-        return GA.eventHits.Where(h => h.GetEventCategory() == pCategory).Select(h => h.GetEventAction() + "|" + h.GetEventLabel() + "|" + h.GetEventValue()).ToArray();
-    }
+	private static string[] Events(string pCategory)
+	{
+		return GA.eventHits.Where(h => h.GetEventCategory() == pCategory).Select(h => h.GetEventAction() + "|" + h.GetEventLabel() + "|" + h.GetEventValue()).ToArray();
+	}
 
-    [Fact]
-    public void Analytics_NewSessionOncePerInstall_ScreenOnLoad_PlayCountOnQuit()
-    {
-        string lPrefs = NewPrefsFile();
-        Boot(lPrefs);
-        string lSuffix = "_" + GameManager.main.aBalanceNo;
-        Assert.Equal(new[] { "NewSession" + lSuffix + "|NewSession|1" }, Events("User"));
-        Assert.Equal(Events("User"), Events("v01_User"));
-        Assert.Equal("Stage", GA.screenHits.Last().GetScreenName());
+	[Fact]
+	public void Analytics_NewSessionOncePerInstall_ScreenOnLoad_PlayCountOnQuit()
+	{
+		string lPrefs = NewPrefsFile();
+		Boot(lPrefs);
+		string lSuffix = "_" + GameManager.main.aBalanceNo;
+		Assert.Equal(new[] { "NewSession" + lSuffix + "|NewSession|1" }, Events("User"));
+		Assert.Equal(Events("User"), Events("v01_User"));
+		Assert.Equal("Stage", GA.screenHits.Last().GetScreenName());
 
-        GameHost.Run("quit");
-        string lPlayCount = "InGamePlayCount:" + lSuffix + "|InGamePlayCount:|" + (int)GameManager.main.vUserData.aInGamePlayCount;
-        Assert.Equal(new[] { lPlayCount }, Events("InGamePlayCount"));
-        Assert.Equal(new[] { lPlayCount }, Events("v01_InGamePlayCount"));
+		GameHost.Run("quit");
+		string lPlayCount = "InGamePlayCount:" + lSuffix + "|InGamePlayCount:|" + (int)GameManager.main.vUserData.aInGamePlayCount;
+		Assert.Equal(new[] { lPlayCount }, Events("InGamePlayCount"));
+		Assert.Equal(new[] { lPlayCount }, Events("v01_InGamePlayCount"));
 
-        Boot(lPrefs);
-        Assert.Empty(Events("User"));
-    }
+		Boot(lPrefs);
+		Assert.Empty(Events("User"));
+	}
 
-    [Fact]
-    public void LogDayCount_OncePerDay_MovesOldCounter_SendsRanges_StopsAt30()
-    {
-        Boot(NewPrefsFile());
-        GameAnalytics lAnalytics = GameManager.main.vAnalytics;
-        string lSuffix = "_" + GameManager.main.aBalanceNo;
-        ZPlayerPrefs.SetInt("DayCount", 2);
-        GameManager.main.vUserData.aPlayDay = (EncryptInt)0;
-        GA.eventHits.Clear();
+	[Fact]
+	public void LogDayCount_OncePerDay_MovesOldCounter_SendsRanges_StopsAt30()
+	{
+		Boot(NewPrefsFile());
+		GameAnalytics lAnalytics = GameManager.main.vAnalytics;
+		string lSuffix = "_" + GameManager.main.aBalanceNo;
+		ZPlayerPrefs.SetInt("DayCount", 2);
+		GameManager.main.vUserData.aPlayDay = (EncryptInt)0;
+		GA.eventHits.Clear();
 
-        lAnalytics.LogDayCount();
-        Assert.False(ZPlayerPrefs.HasKey("DayCount"));
-        Assert.Equal(3, ZPlayerPrefs.GetInt("NewDayCount"));
-        Assert.Equal(new[] { "LoginDay2" + lSuffix + "|LoginDay2|1" }, Events("User"));
-        string[] lOld = { "1Day", "DayCount: In_7_Days_1_Times", "DayCount: In_15_Days_1_Times", "DayCount: In_30_Days_1_Times",
-            "2Day", "DayCount: In_7_Days_2_Times", "DayCount: In_15_Days_2_Times", "DayCount: In_30_Days_2_Times", "SessionCount", "1Day" };
-        Assert.Equal(lOld.Select(a => a + lSuffix + "|" + a + "|1"), Events("DayCount"));
-        Assert.Equal(Events("DayCount"), Events("v01_DayCount"));
+		lAnalytics.LogDayCount();
+		Assert.False(ZPlayerPrefs.HasKey("DayCount"));
+		Assert.Equal(3, ZPlayerPrefs.GetInt("NewDayCount"));
+		Assert.Equal(new[] { "LoginDay2" + lSuffix + "|LoginDay2|1" }, Events("User"));
+		Func<int, int, string> R = (d, n) => "DayCount: In_" + d + "_Days_" + n + "_Times";
+		string[] lOld = { "1Day", R(7, 1), R(15, 1), R(30, 1), "2Day", R(7, 2), R(15, 2), R(30, 2), "SessionCount", "1Day" };
+		Assert.Equal(lOld.Select(a => a + lSuffix + "|" + a + "|1"), Events("DayCount"));
+		Assert.Equal(Events("DayCount"), Events("v01_DayCount"));
 
-        GA.eventHits.Clear();
-        lAnalytics.LogDayCount();
-        Assert.Empty(GA.eventHits);
+		GA.eventHits.Clear();
+		lAnalytics.LogDayCount();
+		Assert.Empty(GA.eventHits);
 
-        ZPlayerPrefs.SetString("SessionDay", DateTime.Now.AddDays(-1).ToString());
-        GameManager.main.vUserData.aPlayDay = (EncryptInt)10;
-        lAnalytics.LogDayCount();
-        string[] lRanges = { "SessionCount", "11Day", "DayCount: In_15_Days_4_Times", "DayCount: In_30_Days_4_Times" };
-        Assert.Equal(lRanges.Select(a => a + lSuffix), Events("DayCount").Select(e => e.Split('|')[0]));
-        Assert.Equal(4, ZPlayerPrefs.GetInt("NewDayCount"));
+		ZPlayerPrefs.SetString("SessionDay", DateTime.Now.AddDays(-1).ToString());
+		GameManager.main.vUserData.aPlayDay = (EncryptInt)10;
+		lAnalytics.LogDayCount();
+		Assert.Equal(new[] { "SessionCount", "11Day", R(15, 4), R(30, 4) }.Select(a => a + lSuffix), Events("DayCount").Select(e => e.Split('|')[0]));
+		Assert.Equal(4, ZPlayerPrefs.GetInt("NewDayCount"));
 
-        GA.eventHits.Clear();
-        ZPlayerPrefs.SetString("SessionDay", DateTime.Now.AddDays(-1).ToString());
-        ZPlayerPrefs.SetInt("NewDayCount", 30);
-        lAnalytics.LogDayCount();
-        Assert.Empty(GA.eventHits);
-    }
+		GA.eventHits.Clear();
+		ZPlayerPrefs.SetString("SessionDay", DateTime.Now.AddDays(-1).ToString());
+		ZPlayerPrefs.SetInt("NewDayCount", 30);
+		lAnalytics.LogDayCount();
+		Assert.Empty(GA.eventHits);
+	}
 
-    [Fact]
-    public void SignIn_ReReportsSavedAchievements_AndSetsGameAuth()
-    {
-        string lPrefs = NewPrefsFile();
-        Boot(lPrefs);
-        ZPlayerPrefs.SetString("Achievement.PlayCount_Stage_1", "Achievement.PlayCount_Stage_1");
-        ZPlayerPrefs.SetString("Achievement.PlayCount_Stage_5", "Achievement.PlayCount_Stage_5");
-        ZPlayerPrefs.DeleteKey("GameAuth");
-        GameHost.Run("quit");
+	[Fact]
+	public void SignIn_ReReportsSavedAchievements_AndSetsGameAuth()
+	{
+		string lPrefs = NewPrefsFile();
+		Boot(lPrefs);
+		ZPlayerPrefs.SetString("Achievement.PlayCount_Stage_1", "Achievement.PlayCount_Stage_1");
+		ZPlayerPrefs.SetString("Achievement.PlayCount_Stage_5", "Achievement.PlayCount_Stage_5");
+		ZPlayerPrefs.DeleteKey("GameAuth");
+		GameHost.Run("quit");
 
-        mLogs.Clear();
-        Boot(lPrefs);
-        Assert.Equal(new[] { "[GooglePlayGames] achievement Stage_1", "[GooglePlayGames] achievement Stage_5" },
-            mLogs.Where(l => l.StartsWith("[GooglePlayGames] achievement")));
-        Assert.Equal(1, ZPlayerPrefs.GetInt("GameAuth"));
-        Assert.Equal(10, GameManager.main.vGameCenter.aNextAchievementPlayCount);
-    }
+		mLogs.Clear();
+		Boot(lPrefs);
+		Assert.Equal(new[] { "[GooglePlayGames] achievement Stage_1", "[GooglePlayGames] achievement Stage_5" },
+			mLogs.Where(l => l.StartsWith("[GooglePlayGames] achievement")));
+		Assert.Equal(1, ZPlayerPrefs.GetInt("GameAuth"));
+		Assert.Equal(10, GameManager.main.vGameCenter.aNextAchievementPlayCount);
+	}
 
-    [Fact]
-    public void Achievements_ReportedOnceEach_NextTargetTracked_BestHeightLimited()
-    {
-        Boot(NewPrefsFile());
-        GameCenter lCenter = GameManager.main.vGameCenter;
-        Func<string[]> lReports = () => mLogs.Where(l => l.StartsWith("[GooglePlayGames] achievement")).Select(l => l.Split(' ')[2]).ToArray();
-        mLogs.Clear();
-        lCenter.ResetAchievementUpdate();
+	[Fact]
+	public void Achievements_ReportedOnceEach_NextTargetTracked_BestHeightLimited()
+	{
+		Boot(NewPrefsFile());
+		GameCenter lCenter = GameManager.main.vGameCenter;
+		Func<string[]> lReports = () => mLogs.Where(l => l.StartsWith("[GooglePlayGames] achievement")).Select(l => l.Split(' ')[2]).ToArray();
+		mLogs.Clear();
+		lCenter.ResetAchievementUpdate();
 
-        lCenter.UpdateAchievementStageCount(0);
-        Assert.Empty(lReports());
-        Assert.False(lCenter.aIsAchievementUpdated);
+		lCenter.UpdateAchievementStageCount(0);
+		Assert.Empty(lReports());
+		Assert.False(lCenter.aIsAchievementUpdated);
 
-        lCenter.UpdateAchievementStageCount(7);
-        Assert.Equal(new[] { "Stage_1", "Stage_5" }, lReports());
-        Assert.Equal(10, lCenter.aNextAchievementPlayCount);
-        Assert.True(lCenter.aIsAchievementUpdated);
-        Assert.Equal(1, ZPlayerPrefs.GetInt("IsAchievementUpdated"));
+		lCenter.UpdateAchievementStageCount(7);
+		Assert.Equal(new[] { "Stage_1", "Stage_5" }, lReports());
+		Assert.Equal(10, lCenter.aNextAchievementPlayCount);
+		Assert.True(lCenter.aIsAchievementUpdated);
+		Assert.Equal(1, ZPlayerPrefs.GetInt("IsAchievementUpdated"));
 
-        lCenter.UpdateAchievementStageCount(9);
-        lCenter.UpdateAchievementStageCount(600);
-        Assert.Equal(new[] { "Stage_1", "Stage_5", "Stage_10", "Stage_30", "Stage_50", "Stage_100", "Stage_300", "Stage_500" }, lReports());
-        Assert.Equal(int.MaxValue, lCenter.aNextAchievementPlayCount);
+		lCenter.UpdateAchievementStageCount(9);
+		lCenter.UpdateAchievementStageCount(600);
+		Assert.Equal(new[] { "Stage_1", "Stage_5", "Stage_10", "Stage_30", "Stage_50", "Stage_100", "Stage_300", "Stage_500" }, lReports());
+		Assert.Equal(int.MaxValue, lCenter.aNextAchievementPlayCount);
 
-        int lLimit = GameConfig.get.aBestHeightLimit;
-        lCenter.UpdateBestHeight(lLimit);
-        lCenter.UpdateBestHeight(lLimit + 1);
-        Assert.Equal(new[] { "[GooglePlayGames] score BestHeight " + lLimit }, mLogs.Where(l => l.StartsWith("[GooglePlayGames] score")));
-    }
+		int lLimit = GameConfig.get.aBestHeightLimit;
+		lCenter.UpdateBestHeight(lLimit);
+		lCenter.UpdateBestHeight(lLimit + 1);
+		Assert.Equal(new[] { "[GooglePlayGames] score BestHeight " + lLimit }, mLogs.Where(l => l.StartsWith("[GooglePlayGames] score")));
+	}
 
-    [Fact]
-    public void PurchaseResponse_SuccessParsesCallersValue_ElseFail()
-    {
-        PPIABResponse lResponse = new PPIABResponse();
-        PPIABRestoreComplete lRestore = new PPIABRestoreComplete();
-        lResponse.Parse("{\"response_code\":0,\"value\":{\"restore_count\":3}}", lRestore);
-        Assert.Same(lRestore, lResponse.vValue);
-        Assert.Equal(3, lRestore.aRestoreCount);
+	private static string Q(string pJson) { return pJson.Replace('\'', '"'); }
 
-        lResponse.Parse("{\"response_code\":7,\"value\":{\"result_code\":\"E7\",\"result_msg\":\"declined\"," +
-            "\"error_params\":{\"store_product_id\":\"gold_1\",\"purchased_time\":1234}}}", new PPIABRestoreComplete());
-        PPIABFail lFail = Assert.IsType<PPIABFail>(lResponse.vValue);
-        Assert.Equal(7, lResponse.vResponseCode);
-        Assert.Equal(new object[] { "E7", "declined", "gold_1", 1234, 0 },
-            new object[] { lFail.aResultCode, lFail.aResultMsg, lFail.aErrorParamsStoreProductId, lFail.aErrorParamsPurchasedTime, lFail.aRestoreCount });
-    }
+	[Fact]
+	public void PurchaseResponse_SuccessParsesCallersValue_ElseFail()
+	{
+		PPIABResponse lResponse = new PPIABResponse();
+		PPIABRestoreComplete lRestore = new PPIABRestoreComplete();
+		lResponse.Parse(Q("{'response_code':0,'value':{'restore_count':3}}"), lRestore);
+		Assert.Same(lRestore, lResponse.vValue);
+		Assert.Equal(3, lRestore.aRestoreCount);
 
-    private const string cPurchase = "{\"store_product_id\":\"char_2002\",\"purchased_time\":1000,\"is_already_purchased\":true," +
-        "\"developer_payload\":\"dev\",\"user_payload\":\"user\",\"transaction_id\":\"T1\",\"store_product_type\":\"CONSUMABLE\"";
+		lResponse.Parse(Q("{'response_code':7,'value':{'result_code':'E7','result_msg':'declined'," +
+			"'error_params':{'store_product_id':'gold_1','purchased_time':1234}}}"), new PPIABRestoreComplete());
+		PPIABFail lFail = Assert.IsType<PPIABFail>(lResponse.vValue);
+		Assert.Equal(7, lResponse.vResponseCode);
+		Assert.Equal(new object[] { "E7", "declined", "gold_1", 1234, 0 },
+			new object[] { lFail.aResultCode, lFail.aResultMsg, lFail.aErrorParamsStoreProductId, lFail.aErrorParamsPurchasedTime, lFail.aRestoreCount });
+	}
 
-    [Fact]
-    public void Purchase_OptionalFields_Receipt_AndUnfinishedList()
-    {
-        PPIABPurchase lFull = new PPIABPurchase();
-        lFull.Parse(new JSONObject(cPurchase + ",\"pay_id\":\"P1\",\"restore_count\":2,\"purchase_token\":\"tok\",\"transaction_type\":\"buy\"}"));
-        Assert.Equal(new object[] { "char_2002", 1000, true, "dev", "user", "P1", 2, "tok", "T1", "CONSUMABLE", "buy" },
-            new object[] { lFull.aStoreProductId, lFull.aPurchasedTime, lFull.aIsAlreadyPurchased, lFull.aDeveloperPayLoad, lFull.aUserPayLoad,
-                lFull.aPayId, lFull.aRestoreCount, lFull.aPurchaseToken, lFull.aTransactionId, lFull.aStoreProductType, lFull.aTransactionType });
+	private const string cPurchase = "{'store_product_id':'c2','purchased_time':1000,'is_already_purchased':true," +
+		"'developer_payload':'dev','user_payload':'user','transaction_id':'T1','store_product_type':'CONSUMABLE'";
 
-        PPIABResponse lResponse = new PPIABResponse();
-        PPIABUnfinishedPurchase lUnfinished = new PPIABUnfinishedPurchase();
-        lResponse.Parse("{\"response_code\":0,\"value\":[" + cPurchase + "}," + cPurchase.Replace("T1", "T2") + "}]}", lUnfinished);
-        Assert.Equal(new[] { "T1", "T2" }, lUnfinished.aList.Select(p => p.aTransactionId));
-        PPIABPurchase lBare = lUnfinished.aList[0];
-        Assert.Equal(new object[] { null, 0, null, null }, new object[] { lBare.aPayId, lBare.aRestoreCount, lBare.aPurchaseToken, lBare.aTransactionType });
-        Assert.Equal("{\"transaction_id\":\"T1\",\"developer_payload\":\"dev\",\"purchase_token\":null,\"pay_id\":null," +
-            "\"store_product_id\":\"char_2002\",\"purchase_type\":\"inapp\"}", lBare.MakeReceipt("inapp").ToString());
-    }
+	[Fact]
+	public void Purchase_OptionalFields_Receipt_AndUnfinishedList()
+	{
+		PPIABPurchase lFull = new PPIABPurchase();
+		lFull.Parse(new JSONObject(Q(cPurchase + ",'pay_id':'P1','restore_count':2,'purchase_token':'tok','transaction_type':'buy'}")));
+		Assert.Equal(new object[] { "c2", 1000, true, "dev", "user", "P1", 2, "tok", "T1", "CONSUMABLE", "buy" },
+			new object[] { lFull.aStoreProductId, lFull.aPurchasedTime, lFull.aIsAlreadyPurchased, lFull.aDeveloperPayLoad, lFull.aUserPayLoad,
+				lFull.aPayId, lFull.aRestoreCount, lFull.aPurchaseToken, lFull.aTransactionId, lFull.aStoreProductType, lFull.aTransactionType });
 
-    private static GameObject NewObject(string pName)
-    {
-        GameObject lObject = new GameObject(pName);
-        lObject.SetActive(false);
-        return lObject;
-    }
+		PPIABResponse lResponse = new PPIABResponse();
+		PPIABUnfinishedPurchase lUnfinished = new PPIABUnfinishedPurchase();
+		lResponse.Parse(Q("{'response_code':0,'value':[" + cPurchase + "}," + cPurchase.Replace("T1", "T2") + "}]}"), lUnfinished);
+		Assert.Equal(new[] { "T1", "T2" }, lUnfinished.aList.Select(p => p.aTransactionId));
+		PPIABPurchase lBare = lUnfinished.aList[0];
+		Assert.Equal(new object[] { null, 0, null, null }, new object[] { lBare.aPayId, lBare.aRestoreCount, lBare.aPurchaseToken, lBare.aTransactionType });
+		Assert.Equal(Q("{'transaction_id':'T1','developer_payload':'dev','purchase_token':null,'pay_id':null,'store_product_id':'c2','purchase_type':'inapp'}"),
+			lBare.MakeReceipt("inapp").ToString());
+	}
 
-    [Fact]
-    public void LobbyHelpers_PointerInput_ButtonPosByRatio_Rotate_ReporterGUI()
-    {
-        EngineHost.Reset();
-        ChkPointInput lInput = new GameObject("input").AddComponent<ChkPointInput>();
-        PointerEventData lEvent = new PointerEventData();
-        lInput.OnPointerDown(lEvent);
-        PointerEventData lReceived = null;
-        lInput.aOnOnPointerDownDelegate = e => lReceived = e;
-        lInput.OnPointerDown(lEvent);
-        Assert.Same(lEvent, lReceived);
+	private static GameObject NewObject(string pName)
+	{
+		GameObject lObject = new GameObject(pName);
+		lObject.SetActive(false);
+		return lObject;
+	}
 
-        EngineHost.SetScreen(1080, 2280);
-        GameObject lTall = NewObject("tall");
-        lTall.AddComponent<ChkButtonPosByRatio>().moveValue = new Vector3(0, 50, 0);
-        lTall.SetActive(true);
-        Assert.Equal(50f, lTall.transform.position.y);
-        Assert.Equal(new Vector2(4.5f, 9f), lTall.GetComponent<ChkButtonPosByRatio>().GetAspectRatio(1080, 2280));
-        EngineHost.SetScreen(1536, 2048);
-        GameObject lWide = NewObject("wide");
-        lWide.AddComponent<ChkButtonPosByRatio>().moveValue = new Vector3(0, 50, 0);
-        lWide.SetActive(true);
-        Assert.Equal(0f, lWide.transform.position.y);
-        EngineHost.SetScreen(1080, 1920);
+	[Fact]
+	public void LobbyHelpers_PointerInput_ButtonPosByRatio_Rotate_ReporterGUI()
+	{
+		EngineHost.Reset();
+		ChkPointInput lInput = new GameObject("input").AddComponent<ChkPointInput>();
+		PointerEventData lEvent = new PointerEventData();
+		lInput.OnPointerDown(lEvent);
+		PointerEventData lReceived = null;
+		lInput.aOnOnPointerDownDelegate = e => lReceived = e;
+		lInput.OnPointerDown(lEvent);
+		Assert.Same(lEvent, lReceived);
 
-        GameObject lSpinner = new GameObject("spinner");
-        lSpinner.transform.eulerAngles = new Vector3(0, 10, 0);
-        lSpinner.AddComponent<Rotate>();
-        EngineHost.Frames(60);
-        Assert.Equal(110f, lSpinner.transform.eulerAngles.y, 2);
+		Func<int, int, float> lMovedY = (w, h) =>
+		{
+			EngineHost.SetScreen(w, h);
+			GameObject lButton = NewObject("button");
+			lButton.AddComponent<ChkButtonPosByRatio>().moveValue = new Vector3(0, 50, 0);
+			lButton.SetActive(true);
+			return lButton.transform.position.y;
+		};
+		Assert.Equal(50f, lMovedY(1080, 2280));
+		Assert.Equal(0f, lMovedY(1536, 2048));
+		Assert.Equal(new Vector2(4.5f, 9f), lInput.gameObject.AddComponent<ChkButtonPosByRatio>().GetAspectRatio(1080, 2280));
+		EngineHost.SetScreen(1080, 1920);
 
-        GameObject lReporter = NewObject("reporter");
-        lReporter.AddComponent<Reporter>();
-        lReporter.AddComponent<ReporterGUI>();
-        lReporter.SetActive(true);
-        Debug.Log("hello reporter");
-        TextWriter lOut = Console.Out;
-        StringWriter lScreen = new StringWriter();
-        Console.SetOut(lScreen);
-        try { EngineHost.Frame(); } finally { Console.SetOut(lOut); }
-        Assert.Contains("[GUI] Log: hello reporter", lScreen.ToString());
-    }
+		GameObject lSpinner = new GameObject("spinner");
+		lSpinner.transform.eulerAngles = new Vector3(0, 10, 0);
+		lSpinner.AddComponent<Rotate>();
+		EngineHost.Frames(60);
+		Assert.Equal(110f, lSpinner.transform.eulerAngles.y, 2);
+
+		GameObject lReporter = NewObject("reporter");
+		lReporter.AddComponent<Reporter>();
+		lReporter.AddComponent<ReporterGUI>();
+		lReporter.SetActive(true);
+		Debug.Log("hello reporter");
+		TextWriter lOut = Console.Out;
+		StringWriter lScreen = new StringWriter();
+		Console.SetOut(lScreen);
+		try { EngineHost.Frame(); } finally { Console.SetOut(lOut); }
+		Assert.Contains("[GUI] Log: hello reporter", lScreen.ToString());
+	}
 }

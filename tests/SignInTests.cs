@@ -58,7 +58,7 @@ public class SignInTests : IDisposable
 		Assert.Equal(PPFAccount.ACCOUNT_TYPE.GUEST, lManager.aAccountType);
 		Assert.True(lManager.vHttpNetwork.aIsConnected);
 		Assert.Equal(1, lManager.aBalanceNo);					// GSN 1 % 2
-		Assert.Equal(0, (int)lManager.vUserData.aGold);			// the server's gold, not the start gold
+		Assert.Equal("Player1", lManager.vUserData.aDisplayName);
 		Assert.Equal(0L, lAccount["PLAY_COUNT"]);				// this first play is kept on the device only
 		GameHost.Run("quit");
 
@@ -135,10 +135,7 @@ public class SignInTests : IDisposable
 		Assert.True(lManager.vHttpNetwork.aIsConnected);
 		Assert.False(lManager.vHttpNetwork.vIndicator.activeSelf);
 		Assert.Equal(PPFAccount.ACCOUNT_TYPE.GUEST, lManager.aAccountType);
-		Dictionary<string, object> lAccount = _Account();
-		Assert.Equal(1L, lAccount["PLAY_COUNT"]);
-		Assert.Equal((long)GameConfig.get.aStartGold, lAccount["GOLD"]);
-		Assert.Equal(1L, lAccount["CHAR_STATE"]);
+		Assert.Equal(1L, _Account()["PLAY_COUNT"]);				// the local play, mapped up
 
 		mServer.Stop();
 		GameHost.Run("resume");

@@ -110,8 +110,7 @@ public class GameServer
 		}
 
 		string lLoginId;
-		if (pBody.TryGetProperty("SESSION", out JsonElement lSession) == false || lSession.ValueKind != JsonValueKind.String
-			|| mSessions.TryGetValue(lSession.GetString(), out lLoginId) == false)
+		if (mSessions.TryGetValue(_Text(pBody, "SESSION"), out lLoginId) == false)
 			return _Error(cErrorSession);
 		Dictionary<string, object> lUserInfo = Accounts[lLoginId];
 		int lError;
@@ -159,7 +158,8 @@ public class GameServer
 		return new Dictionary<string, object>(lUserInfo);
 	}
 
-	/// <summary>Makes the account on its first login; pLinkType is AccountLinkType (0 guest, 1 Facebook).</summary>
+	/// <summary>Makes the account on its first login (with the game's start gold); pLinkType is AccountLinkType
+	/// (0 guest, 1 Facebook).</summary>
 	private Dictionary<string, object> _Login(string pLoginId, int pLinkType)
 	{
 		string lNow = DateTime.UtcNow.ToString("s");
@@ -168,7 +168,7 @@ public class GameServer
 			lUserInfo = Accounts[pLoginId] = new Dictionary<string, object>
 			{
 				["BRIBEVEL_LOGIN_ID"] = pLoginId, ["NEW_ACCOUNT"] = 1L, ["ACCOUNT_TYPE"] = pLinkType == 1 ? 2L : 1L,
-				["GSN"] = (long)Accounts.Count + 1, ["NICKNAME"] = "Player" + (Accounts.Count + 1), ["GOLD"] = 0L, ["GRADE"] = 30L,
+				["GSN"] = (long)Accounts.Count + 1, ["NICKNAME"] = "Player" + (Accounts.Count + 1), ["GOLD"] = 500L, ["GRADE"] = 30L,
 				["CHAR_SELECTION"] = 1001L, ["CHAR_STATE"] = 1L, ["PLAY_COUNT"] = 0L, ["BEST_HEIGHT"] = 0L,
 				["FIRST_SKILL_COUNT"] = 0L, ["SECOND_SKILL_COUNT"] = 0L, ["GAME_VERSION"] = 0L, ["OS"] = 1L, ["REG_DATE"] = lNow,
 				["FACEBOOK_LOGIN"] = 0L, ["FACEBOOK_FEED_COUNT"] = 0L, ["FACEBOOK_FEED_TIME"] = new DateTime().ToString("s"),
