@@ -21,7 +21,7 @@ public class PluginTests : IDisposable
 
 	private static void Boot(string pPrefsFile)
 	{
-		GameHost.Configure(null, pPrefsFile, "1.2.3", 1080, 1920, "device-1");
+		GameHost.Configure("http://127.0.0.1:1/", pPrefsFile, "1.2.3", 1080, 1920, "device-1");
 		GameHost.Start();
 	}
 
