@@ -23,7 +23,6 @@ public static class LoadingScene
 		lManager.vRankingSimulator = _Child<GameRankingSimulator>(lManagerObject, "RankingSimulator");
 
 		lManager.vHttpNetwork = _Child<GameHttpNetwork>(lManagerObject, "HttpNetwork");
-		lManager.vHttpNetwork.vManager = lManager;
 		lManager.vHttpNetwork.vIndicator = new GameObject("NetworkIndicator");
 		lManager.vHttpNetwork.vIndicator.transform.SetParent(lManager.vHttpNetwork.transform);
 		lManager.vHttpNetwork.vIndicator.SetActive(false);
@@ -46,7 +45,6 @@ public static class LoadingScene
 		lManager.vAdmobMgr = _Child<GameAdMobMgr>(lManagerObject, "AdMob");
 		lManager.vAdmobMgr.vManager = lManager;
 		lManager.vGameUnityIAP = _Child<GameUnityIAP>(lManagerObject, "UnityIAP");
-		lManager.vGameUnityIAP.vManager = lManager;
 
 		lManager.vDefaultFont = new Font { name = "DefaultFont" };
 		lManager.vRecommendedFont = new Font { name = "RecommendedFont" };

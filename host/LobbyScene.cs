@@ -1,7 +1,7 @@
 // Tappable objects of the Lobby (tap NAME; drag CharacterView; type InputName TEXT):
 //   lobby:     ButtonCharLeft, ButtonCharRight, ButtonUpgrade, ButtonReturn, ButtonSetup, ButtonNameChange,
 //              ButtonShop, ButtonPurchaseGold, ButtonCharInfo, ButtonGrade, ButtonRankInfo, ButtonMission,
-//              ButtonMoreGame, ButtonMoreGameSub, ButtonMoreGameBMovie, ButtonTrialCharacter
+//              ButtonMoreGame, ButtonMoreGameSub, ButtonMoreGameBMovie, ButtonTrialCharacter, CoolingOffNotice (Korean)
 //   popups:    Option: ButtonRestore, ButtonLogOut, ButtonGDPR; nameChange: InputName, ButtonSetName;
 //              PopUp_Char_Purchase: ButtonDoPurchase, ButtonPurchaseCash; Popup_TrialCharacter: ButtonStartTrial;
 //              Popup_Mission: ButtonClose_Popup_Mission, ButtonMissionStart;
@@ -88,7 +88,8 @@ public static class LobbyScene
 		lMoreGame.vVideoUrl = "https://example.com/moregame/1/video";
 		_Button<ButtonMoreGameSub>("ButtonMoreGameSub", lMoreGame.gameObject).lobbyMoreGamePanel = lMoreGame;
 		_Button<ButtonMoreGameBMovie>("ButtonMoreGameBMovie", lMoreGame.gameObject).lobbyMoreGamePanel = lMoreGame;
-		_Object("CoolingOffNotice", lLobby).AddComponent<CheckCoolingOff>();
+		GameObject lCoolingOff = _Object("CoolingOffNotice", lLobby);
+		lCoolingOff.AddComponent<Button>().onClick.AddListener(lCoolingOff.AddComponent<CheckCoolingOff>().OnClickCoolingOffButton);
 
 		// Effects (VfxCaster shows them by index).
 		GameObject lEffects = new GameObject("Effects");

@@ -18,8 +18,7 @@ public class GameAdMobMgr : MonoBehaviour
     /// </summary>
     public bool aIsClickOpenPopup { get; set; }
 
-    // The ads service's public test unit.
-    private const string cInterstitialUnitId = "ca-app-pub-3940256099942544/1033173712";
+    private const string cInterstitialUnitId = "JumpLobbyInterstitial";
 
     private InterstitialAd mInterstitial;
 

@@ -18,8 +18,6 @@ public class GameHttpNetwork : MonoBehaviour, IGameNetworkProtocol
 	// ====================================================================================================
 	#region instance vars
 
-	public GameManager vManager;
-
 	public GameObject vIndicator;
 
 	private const string cNoAnswerError = "-1";
@@ -41,8 +39,17 @@ public class GameHttpNetwork : MonoBehaviour, IGameNetworkProtocol
 	// ====================================================================================================
 	#region Transport
 
+	/// <summary>
+	/// Checks the server at start; in airplane mode the game stays disconnected, as turning it on leaves it.
+	/// </summary>
 	public void InitNetwork()
 	{
+		if (GameManager.main.aIsAirplaneModeOn)
+		{
+			SetServerStatus(false);
+			return;
+		}
+
 		Request_Check_Alive(delegate(string pError, object pResult)
 		{
 			SetServerStatus(string.IsNullOrEmpty(pError));
@@ -215,7 +222,7 @@ public class GameHttpNetwork : MonoBehaviour, IGameNetworkProtocol
 	}
 
 	/// <summary>
-	/// The local snapshot, sent as Request_SyncPlayer; the answer is not waited for.
+	/// The local snapshot, sent as Request_SyncPlayer; its answer is ignored.
 	/// </summary>
 	public void SendLoggerLogData(DateTime pLogTime, int pCurrentGold, int pPlayCount, int pGrade, int pBestHeight, int pFirstSkillCount, int pSecondSkillCount, int pFaceBookLogin, int pFaceBookFeedCount, DateTime pFaceBookFeedTime)
 	{

@@ -970,6 +970,13 @@ public class GameManager : MonoBehaviour
         }
 
         yield return new WaitUntil(() => lPurchasesCount <= 0);
+
+        // A restore the player asked for ends with its popup in the lobby.
+        if (pIsRestore)
+        {
+            yield return new WaitUntil(() => SceneManager.GetActiveScene().name == vLobbySceneName);
+            LobbyClassBridge.lobbyManager.SetPanelSwitcher(LobbyManager.PanalType.PopUp_PopUpRestoreComp, LobbyManager.RemoveType.All, 0);
+        }
     }
 
     private IEnumerator _LoadAccountMapping()

@@ -13,8 +13,6 @@ public class GameUnityIAP : MonoBehaviour, IStoreListener
     // ====================================================================================================
     #region instance vars
 
-    public GameManager vManager;
-
     private IStoreController mStoreController;
 
     private IExtensionProvider mExtensions;

@@ -36,6 +36,8 @@ public class LobbyControl : MonoBehaviour
     private string mIABStoreProductId;
     private string mIABReceipt;
 
+    private const string cCharacterBeforeTrialPrefKey = "CharacterBeforeTrial";
+
     private GameUserData mUserData
     {
         get { return GameManager.main.vUserData; }
@@ -47,6 +49,17 @@ public class LobbyControl : MonoBehaviour
 
     void Start()
     {
+        // A trial is one game: back in the lobby it is over, and the character played before it is the player's
+        // again, also on the server, whose copy a sync would bring back.
+        string lCharacterBeforeTrial = mUserData.GetPrefString(cCharacterBeforeTrialPrefKey, string.Empty);
+        if (lCharacterBeforeTrial.Length > 0)
+        {
+            GameManager.main.SetIsTrialCharacter(false);
+            mUserData.ResetPref(cCharacterBeforeTrialPrefKey);
+            mUserData.SetPlayerCharacter(JumpCharacterSpecTable.get.FindSpec(lCharacterBeforeTrial));
+            GameManager.main.aNetworkProtocol.Request_Current_Character(mUserData.aPlayerCharacterSpec.aSpecNo, (string pError, object pUserInfo) => { });
+        }
+
         aSelectedCharacterSpec = mUserData.aPlayerCharacterSpec;
         SetSelectedCharacterInfo();
         LobbyClassBridge.lobbyManager.ChkButtonState();
@@ -259,6 +272,7 @@ public class LobbyControl : MonoBehaviour
     {
         mUserData.DoneTrialCharacter();
         GameManager.main.SetIsTrialCharacter(true);
+        mUserData.SetPrefString(cCharacterBeforeTrialPrefKey, mUserData.aPlayerCharacterSpec.aSpecName);
         mUserData.SetPlayerCharacter(aSelectedCharacterSpec);
         GameManager.main.StartGame();
     }

@@ -67,15 +67,24 @@ public class LobbyTests
 	[Fact]
 	public void Job11_TrialPopupOncePerDay_StartPlaysSelectionInStage()
 	{
-		_Lobby();
-		_Tap("ButtonCharRight");
-		Assert.Contains("panels=[Popup_TrialCharacter] selected=CatCharacter", _Tap("ButtonTrialCharacter"));
-		Assert.Equal("scene=Stage", _Tap("ButtonStartTrial"));
-		Assert.True(GameManager.main.aIsTrialCharacter);
-		Assert.Equal("CatCharacter", GameManager.main.vUserData.aPlayerCharacterSpec.aSpecName);
+		GameServer lServer = new GameServer();
+		_Lobby(lServer.Start(0));
+		try
+		{
+			_Tap("ButtonCharRight");
+			Assert.Contains("panels=[Popup_TrialCharacter] selected=CatCharacter", _Tap("ButtonTrialCharacter"));
+			Assert.Equal("scene=Stage", _Tap("ButtonStartTrial"));
+			Assert.True(GameManager.main.aIsTrialCharacter);
+			Assert.Equal("CatCharacter", GameManager.main.vUserData.aPlayerCharacterSpec.aSpecName);
 
-		_Reload();
-		Assert.Contains("panels=[]", _Tap("ButtonTrialCharacter"));
+			_Reload();											// back in the lobby the trial is over
+			Assert.False(GameManager.main.aIsTrialCharacter);
+			Assert.Contains("panels=[] selected=DefaultPlayerCharacter", _Tap("ButtonTrialCharacter"));
+			GameHost.Run("quit");
+			_Lobby(lServer.Address);							// a restart syncs the server's copy
+			Assert.Contains("selected=DefaultPlayerCharacter", GameHost.Status());
+		}
+		finally { lServer.Stop(); }
 	}
 
 	[Fact]
@@ -119,7 +128,7 @@ public class LobbyTests
 		int lPrice = JumpCharacterSpecTable.get.FindSpec("CatCharacter").aGoldPrice;
 		_Tap("ButtonCharRight");
 		_Tap("ButtonPurchaseGold");
-		Assert.EndsWith("state=Lobby panels=[PopUp_PurchaseComp] selected=CatCharacter gold=" + (500 - lPrice), _Tap("ButtonDoPurchase"));
+		Assert.EndsWith("state=Lobby panels=[] selected=CatCharacter gold=" + (500 - lPrice), _Tap("ButtonDoPurchase"));
 		Assert.Equal("CatCharacter", GameManager.main.vUserData.aPlayerCharacterSpec.aSpecName);
 		Assert.Equal("Cat\nOwned\n" + lPrice + " Gold", _Object("CharacterInfo").GetComponent<Text>().text);
 		_Tap("ButtonUpgrade");
@@ -256,8 +265,7 @@ public class LobbyTests
 		{
 			_Reload();
 			Assert.True(_Object("CoolingOffNotice").activeSelf);
-			Assert.Contains("OpenURL: " + GameConfig.get.aCoolingOffDetailUrl,
-				_Output(() => _Object("CoolingOffNotice").GetComponent<CheckCoolingOff>().OnClickCoolingOffButton()));
+			Assert.Contains("OpenURL: " + GameConfig.get.aCoolingOffDetailUrl, _TapOutput("CoolingOffNotice"));
 		}
 		finally { GameManager.main.SetLocalizingLanguage(LocalizingLanguage.English); }
 	}

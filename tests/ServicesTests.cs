@@ -99,6 +99,8 @@ public class ServicesTests : IDisposable
 
 		int lShownBeforeCallback = -1;
 		lAds.RequestInterstitial(() => lShownBeforeCallback = _Logged("Interstitial shown"));
+		Assert.Equal(-1, lShownBeforeCallback);					// the player closes it in a later frame
+		GameHost.Run("wait 0.1");
 		Assert.Equal(2, lShownBeforeCallback);
 
 		lManager.SetAirplaneModeOption(true);
@@ -139,6 +141,11 @@ public class ServicesTests : IDisposable
 			lManager.vGameFaceBook.vPPFFaceBook.SetDailyFeedShare(DateTime.Now.AddDays(-1));
 		}
 		Assert.Equal(3L, lAccount["FACEBOOK_FEED_COUNT"]);
+		GameHost.Run("quit");
+		GameHost.Start();										// the login outlives a restart
+		Assert.Equal(lAccount["BRIBEVEL_LOGIN_ID"], GameManager.main.aAccountGuid);
+		Assert.Equal(lGold, (int)GameManager.main.vUserData.aGold);
+		lManager = GameManager.main;
 
 		lManager.RefreshAccessToken();
 		lManager.RefreshAccessToken();
@@ -160,6 +167,9 @@ public class ServicesTests : IDisposable
 		Assert.False(FB.IsLoggedIn);
 		Assert.Equal(lGuest, lManager.aAccountGuid);
 		Assert.Equal(PPFAccount.ACCOUNT_TYPE.GUEST, lManager.aAccountType);
+		GameHost.Run("quit");
+		GameHost.Start();
+		Assert.Equal(lGuest, GameManager.main.aAccountGuid);
 	}
 
 	[Fact]
@@ -239,7 +249,7 @@ public class ServicesTests : IDisposable
 
 		FakeStore.Pending.Add(lCat);
 		GameHost.Run("tap ButtonSetup");
-		GameHost.Run("tap ButtonRestore");
+		Assert.Contains("panels=[PopUp_PopUpRestoreComp]", GameHost.Run("tap ButtonRestore"));
 		Assert.Empty(FakeStore.Pending);
 		Assert.Equal(5, mServer.Requests.Count(r => r == "Request_PurchaseCommmit"));
 	}

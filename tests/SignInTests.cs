@@ -51,7 +51,19 @@ public class SignInTests : IDisposable
 	[Fact]
 	public void FirstAccountTakesServerData_SameAccountSendsLocalStatsThenTakesServerCopyAndGoesToLobby()
 	{
-		GameManager lManager = _Start();
+		// The server's time zone is not the device's: a new account still starts at the last rank.
+		string lZone = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", TimeZoneInfo.Local.BaseUtcOffset > TimeSpan.Zero ? "America/New_York" : "Asia/Seoul");
+		TimeZoneInfo.ClearCachedData();
+		GameManager lManager;
+		try { lManager = _Start(); }
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", lZone);
+			TimeZoneInfo.ClearCachedData();
+		}
+		Assert.Equal(GameConfig.get.aGameRankingGradeCount, (int)lManager.vUserData.aGrade);
+		Assert.Equal(GameConfig.get.aGameRankingDataCount, (int)lManager.vUserData.aRanking);
 		Assert.Equal("scene=Stage", GameHost.Status());
 		Dictionary<string, object> lAccount = Assert.Single(mServer.Accounts).Value;
 		Assert.Equal(lAccount["BRIBEVEL_LOGIN_ID"], lManager.aAccountGuid);
@@ -97,17 +109,20 @@ public class SignInTests : IDisposable
 	[Fact]
 	public void LocalAccountAgainstExistingOnlineAccount_OpensAccountPopupAndClosingItMapsTheLocalData()
 	{
+		GameHost.Configure(mServer.Address, mPrefs, "1.2.3", 1080, 1920, "device-1");
 		FB.LogInWithReadPermissions();
+		PlayerPrefs.Save();
 		_Start();												// another install: makes the Facebook account
 		Dictionary<string, object> lAccount = Assert.Single(mServer.Accounts).Value;
 		Assert.Equal(2L, lAccount["ACCOUNT_TYPE"]);
 		File.Delete(mPrefs);
 		mServer.Stop();
 		_Start();												// this install plays offline once
+		FB.LogInWithReadPermissions();
 		GameHost.Run("quit");
 
 		_RestartServer();
-		GameManager lManager = _Start();
+		GameManager lManager = _Start();						// signs in from Loading
 		Assert.Contains("panels=[AccountPopup]", GameHost.Status());
 		Assert.Equal("Player1", lManager.vUserData.aTempNickname);
 		Assert.Equal(PPFAccount.ACCOUNT_TYPE.LOCAL, lManager.aAccountType);
@@ -117,6 +132,16 @@ public class SignInTests : IDisposable
 		Assert.Equal(1L, lAccount["PLAY_COUNT"]);
 		Assert.Equal(lAccount["BRIBEVEL_LOGIN_ID"], lManager.aAccountGuid);
 		Assert.Equal(PPFAccount.ACCOUNT_TYPE.ONLINE, lManager.aAccountType);
+
+		File.Delete(mPrefs);									// a reinstall signs in as a guest, then in the Lobby
+		lManager = _Start();
+		lManager.vUserData.SetTutorialLevel(1);
+		lManager.LoadLobby();
+		GameHost.Run("wait 0.1");
+		lManager.LoginFaceBook();
+		Assert.Contains("panels=[AccountPopup]", GameHost.Run("wait 0.1"));
+		GameHost.Run("tap ButtonClose_AccountPopup");
+		Assert.Equal(lAccount["BRIBEVEL_LOGIN_ID"], lManager.aAccountGuid);
 	}
 
 	[Fact]
@@ -200,7 +225,12 @@ public class SignInTests : IDisposable
 		Assert.Equal(LocalizingLanguage.Korean, LocalizingTable.get.aLanguage);
 		Assert.Equal(GameMode.TimeAttack, lManager.aGameMode);	// LoadPlay always sets TimeAttack
 		Assert.False(lManager.vMoreGame.gameObject.activeSelf);
+		Assert.False(lManager.vHttpNetwork.aIsConnected);
 		Assert.Equal(2, _Count("Request_Online_Login"));
+
+		lManager.SetAirplaneModeOption(false);					// started in airplane mode: off signs in
+		Assert.Equal(3, _Count("Request_Online_Login"));
+		lManager.SetLocalizingLanguage(LocalizingLanguage.English);
 	}
 
 	[Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a sign-in service, not rebuilt.
 // Only the members GameFaceBook and AuthFactory call. Every call succeeds at once; the user id comes
-// from the device id.
+// from the device id. The login is kept in the prefs file until logged out, and Init brings it back.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,16 +29,22 @@ namespace Facebook.Unity
 
     public static class FB
     {
+        private const string cLoginPrefKey = "FacebookUserId";
+
         public static bool IsLoggedIn { get; internal set; }
 
         public static void Init()
         {
+            string lUserId = PlayerPrefs.GetString(cLoginPrefKey);
+            IsLoggedIn = lUserId.Length > 0;
+            AccessToken.CurrentAccessToken = IsLoggedIn ? new AccessToken { UserId = lUserId } : null;
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             AccessToken.CurrentAccessToken = new AccessToken { UserId = "fb-" + SystemInfo.deviceUniqueIdentifier };
             IsLoggedIn = true;
+            PlayerPrefs.SetString(cLoginPrefKey, AccessToken.CurrentAccessToken.UserId);
             Debug.Log("Facebook logged in: " + AccessToken.CurrentAccessToken.UserId);
             if (callback != null)
                 callback(new Result());
@@ -48,6 +54,7 @@ namespace Facebook.Unity
         {
             IsLoggedIn = false;
             AccessToken.CurrentAccessToken = null;
+            PlayerPrefs.DeleteKey(cLoginPrefKey);
             Debug.Log("Facebook logged out");
         }
 

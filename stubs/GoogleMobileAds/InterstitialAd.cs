@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK for Unity (GoogleMobileAds.Api), the ads service: not rebuilt.
-// Only the interstitial GameAdMobMgr shows: it loads at once, prints when shown and closes at once.
+// Only the interstitial GameAdMobMgr shows: it loads at once, prints when shown and closes in the next
+// frame, as a player closes it.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -31,8 +32,11 @@ namespace GoogleMobileAds.Api
                 return;
             mIsLoaded = false;
             UnityEngine.Debug.Log("Interstitial shown: " + mAdUnitId);
-            if (OnAdClosed != null)
-                OnAdClosed(this, EventArgs.Empty);
+            UnityEngine.EngineHost.CallNextFrame(() =>
+            {
+                if (OnAdClosed != null)
+                    OnAdClosed(this, EventArgs.Empty);
+            });
         }
     }
 }
