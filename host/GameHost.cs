@@ -20,14 +20,10 @@ public static class GameHost
 	public static void Configure(string pServerAddress, string pPrefsFile, string pAppVersion, int pWidth, int pHeight, string pDeviceId)
 	{
 		GameConfig.get.aServerAddress = pServerAddress ?? sDefaultServerAddress;
-		if (pPrefsFile != null)
-			EngineHost.SetPrefsFile(pPrefsFile);
-		if (pAppVersion != null)
-			EngineHost.SetApplicationVersion(pAppVersion);
-		if (pWidth > 0 && pHeight > 0)
-			EngineHost.SetScreen(pWidth, pHeight);
-		if (pDeviceId != null)
-			EngineHost.SetDeviceId(pDeviceId);
+		EngineHost.SetPrefsFile(pPrefsFile);
+		EngineHost.SetApplicationVersion(pAppVersion);
+		EngineHost.SetScreen(pWidth, pHeight);
+		EngineHost.SetDeviceId(pDeviceId);
 	}
 
 	/// <summary>Starts the application at the Loading scene and runs it until it has left Loading.</summary>

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// 로컬라이징 테이블. Rows from Resources "Localizing": Key, then one column a language (named as
-/// in LocalizingLanguage). A field may be quoted to hold commas.
+/// in LocalizingLanguage).
 /// </summary>
 public class LocalizingTable
 {
@@ -93,26 +92,6 @@ public class LocalizingTable
 
 	private static List<string> _SplitLine(string pLine)
 	{
-		List<string> lColumns = new List<string>();
-		StringBuilder lColumn = new StringBuilder();
-		bool lIsQuoted = false;
-		foreach (char lChar in pLine.TrimEnd('\r'))
-		{
-			if (lChar == '"')
-			{
-				lIsQuoted = !lIsQuoted;
-			}
-			else if (lChar == ',' && !lIsQuoted)
-			{
-				lColumns.Add(lColumn.ToString());
-				lColumn.Clear();
-			}
-			else
-			{
-				lColumn.Append(lChar);
-			}
-		}
-		lColumns.Add(lColumn.ToString());
-		return lColumns;
+		return new List<string>(pLine.TrimEnd('\r').Split(','));
 	}
 }

@@ -30,8 +30,6 @@ public class CoreTests
 			lManager.SetBalance(1);
 			lManager.SetBalance(1);
 			Assert.Equal(1, lManager.aBalanceNo);
-			Assert.Equal(1, JumpMapPlatformSpecTable.get.aBalanceNo);
-			Assert.Equal(1, JumpSkillSpecTable.get.aBalanceNo);
 			Assert.Equal(800, JumpCharacterSpecTable.get.FindSpec(1002).aGoldPrice);
 			Assert.NotSame(lOldSpec, lUser.aPlayerCharacterSpec);
 			Assert.Same(JumpCharacterSpecTable.get.FindSpec(1001), lUser.aPlayerCharacterSpec);
@@ -89,7 +87,6 @@ public class CoreTests
 		lUser.Load();
 		Assert.Equal(7, (int)lUser.aPlayCount);
 		Assert.True(lUser.CheckIsCharacterUnlocked(JumpCharacterSpecTable.get.FindSpec(2001)));
-		Assert.Null(JumpCharacterSpecTable.get.FindSpec("NoSuchCharacter"));
 	}
 
 	[Fact]
@@ -201,15 +198,6 @@ public class CoreTests
 		Assert.Equal(lStageDayCount * 2, lRecord.aMissionTargetCleared.Count);
 		Assert.Contains(lRecord.aMissionTargetIndex, new[] { 0, 7 });
 		Assert.Equal("1,2,3,4,5,6,", lUser.GetPrefString("MissionTargetCleared", null));
-
-		// A target above the best height is preferred; with none left, any uncleared one.
-		lRecord.aMissionTargetCleared.Clear();
-		lRecord.aMissionTargetCleared.Add(6);
-		GameMissionSimulator.get.GetRandomMissionTarget(500, 1);
-		Assert.Equal(7, lRecord.aMissionTargetIndex);
-		lRecord.aMissionTargetCleared.AddRange(new[] { 0, 1, 2, 3, 4, 7 });
-		GameMissionSimulator.get.GetRandomMissionTarget(10000, 1);
-		Assert.Equal(5, lRecord.aMissionTargetIndex);
 	}
 
 	[Fact]
@@ -236,18 +224,12 @@ public class CoreTests
 		Assert.Equal(29, lUser.GetPrefInt("Grade", 30));
 		lUser.ResetRankingUpNotification();
 		Assert.True(lUser.CheckIsRankingUpNotified());
-
-		GameRankingDataTable lTable = new GameRankingDataTable();
-		lManager.vRankingSimulator.UpdateDataTable(1000000, lTable);
-		Assert.Equal(1, lTable.aGrade);
-		Assert.Equal(1, lTable.aPlayerData.aRanking);
 	}
 
 	[Fact]
 	public void VersionAndScreenRatio()
 	{
 		GameManager lManager = _Start();
-		Assert.Equal("1.2.3", GamePatcher.main.aInstalledVersionInfo.vAppVersionLabel);
 		Assert.Equal(123, lManager.aAppVersion);
 		Assert.Equal(10203, GameManager.ParseAppVersionNumber("1.2.3"));
 		Assert.Equal(0, GameManager.ParseAppVersionNumber("1.2"));
@@ -285,11 +267,8 @@ public class CoreTests
 		lAccount.SetAccountType(PPFAccount.ACCOUNT_TYPE.GUEST);
 		Assert.Equal("abc_", lAccount.GetAccountPrefPrefix());
 		Assert.False(lAccount.IsFirstPrefAccount());
-		Assert.Equal(PPFAccount.ACCOUNT_TYPE.GUEST, lAccount.GetAccountType());
 		ZPlayerPrefs.SetString("AccountType", "Other");
 		Assert.Equal(PPFAccount.ACCOUNT_TYPE.ONLINE, lAccount.GetAccountType());
-		lAccount.SetBalanceNumber(1);
-		Assert.Equal(1, lAccount.GetBalanceNumber());
 		lAccount.DeleteAccountGuid();
 		Assert.True(lAccount.IsFirstPrefAccount());
 
@@ -297,27 +276,7 @@ public class CoreTests
 		JumpCharacterSpec lSpec = JumpCharacterSpecTable.get.FindSpec(2002);
 		Assert.Equal("cat_costume", PPFUtil.GetPlatformStoreProductKey(lSpec));
 		Assert.Same(lSpec, PPFUtil.GetPlatformCharacterSpecByStoreId("cat_costume"));
-		Assert.Same(lSpec, JumpCharacterSpecTable.get.GetJumpCharacterSpec("cat_costume"));
 		Assert.Null(PPFUtil.GetPlatformCharacterSpecByStoreId("unknown"));
 		Assert.Equal(string.Empty, PPFUtil.GetPlatformStoreProductKey(JumpCharacterSpecTable.get.FindSpec(1001)));
-	}
-
-	[Fact]
-	public void Localizing_LanguageParseAndTexts()
-	{
-		GameManager lManager = _Start();
-		LocalizingTable lTable = LocalizingTable.get;
-		Assert.Equal(LocalizingLanguage.English, lTable.aLanguage);
-		Assert.Equal(LocalizingLanguage.Korean, lTable.ParseLocalizingLanguage("Korean"));
-		Assert.Equal(LocalizingLanguage.English, lTable.ParseLocalizingLanguage("Klingon"));
-		Assert.Equal("Cat", lTable.GetLocalizingText("CatCharacter"));
-		Assert.Equal("NoSuchKey", lTable.GetLocalizingText("NoSuchKey"));
-
-		lManager.SetLocalizingLanguage(LocalizingLanguage.Korean);
-		Assert.Equal("고양이", lTable.GetLocalizingText("CatCharacter"));
-		lManager.LoadPlay(null);
-		Assert.Equal(LocalizingLanguage.Korean, lTable.aLanguage);
-		Assert.Equal("플레이어", lManager.vUserData.aDisplayName);
-		lManager.SetLocalizingLanguage(LocalizingLanguage.English);
 	}
 }

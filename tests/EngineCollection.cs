@@ -1,8 +1,6 @@
 using Xunit;
 
 // The engine stand-in is static: every test class joins this collection, so tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 [CollectionDefinition("Engine", DisableParallelization = true)]
 public class EngineCollection
 {

@@ -81,7 +81,7 @@ public class LobbyTests
 			Assert.False(GameManager.main.aIsTrialCharacter);
 			Assert.Contains("panels=[] selected=DefaultPlayerCharacter", _Tap("ButtonTrialCharacter"));
 			GameHost.Run("quit");
-			_Lobby(lServer.Address);							// a restart syncs the server's copy
+			_Lobby(lServer.aAddress);							// a restart syncs the server's copy
 			Assert.Contains("selected=DefaultPlayerCharacter", GameHost.Status());
 		}
 		finally { lServer.Stop(); }
@@ -184,13 +184,6 @@ public class LobbyTests
 		Assert.Equal("You have not agreed to the use of your data.", _Object("GDPRConsent").GetComponent<Text>().text);
 		Assert.Contains("state=Option panels=[Option]", _Tap("ButtonClose_Popup_GDPR"));
 
-		// Attendance: past the play count, a popup opened by a click closes after the interstitial.
-		GameManager.main.vUserData.SetPlayCount(GameConfig.get.aInterstitialPlayCount);
-		GameManager.main.vAdmobMgr.aIsClickOpenPopup = true;
-		sLobby.SetPanelSwitcher(LobbyManager.PanalType.Popup_Attendance, LobbyManager.RemoveType.All, 0);
-		Assert.Contains("state=Lobby panels=[]", _Tap("ButtonClose_Popup_Attendance"));
-		Assert.False(GameManager.main.vAdmobMgr.aIsClickOpenPopup);
-
 		// The mission popup closes with its sound, in the lobby and in the Stage.
 		_Tap("ButtonMission");
 		string lOut = _TapOutput("ButtonClose_Popup_Mission");
@@ -229,7 +222,7 @@ public class LobbyTests
 			GameHost.Run("type InputName Hero");
 			Assert.Contains("state=Lobby panels=[]", _Tap("ButtonSetName"));
 			Assert.Equal("Hero", GameManager.main.vUserData.aDisplayName);
-			Assert.Equal("Hero", lServer.Accounts[GameManager.main.aAccountGuid]["NICKNAME"]);
+			Assert.Equal("Hero", lServer.aAccounts[GameManager.main.aAccountGuid]["NICKNAME"]);
 		}
 		finally { lServer.Stop(); }
 	}

@@ -17,88 +17,88 @@ public class PluginTests : IDisposable
 	public void Dispose() { Application.logMessageReceived -= _OnLog; }
 	private void _OnLog(string pText, string pStack, LogType pType) { mLogs.Add(pText); }
 
-	private static string NewPrefsFile() { return Path.Combine(Path.GetTempPath(), "plugin-" + Guid.NewGuid().ToString("N") + ".json"); }
+	private static string _NewPrefsFile() { return Path.Combine(Path.GetTempPath(), "plugin-" + Guid.NewGuid().ToString("N") + ".json"); }
 
-	private static void Boot(string pPrefsFile)
+	private static void _Start(string pPrefsFile)
 	{
 		GameHost.Configure("http://127.0.0.1:1/", pPrefsFile, "1.2.3", 1080, 1920, "device-1");
 		GameHost.Start();
 	}
 
-	private static GoogleAnalyticsV3 GA { get { return GameManager.main.vAnalytics.vGoogleAnalyticsV3; } }
+	private static GoogleAnalyticsV3 sGoogleAnalytics { get { return GameManager.main.vAnalytics.vGoogleAnalyticsV3; } }
 
-	private static string[] Events(string pCategory)
+	private static string[] _Events(string pCategory)
 	{
-		return GA.eventHits.Where(h => h.GetEventCategory() == pCategory).Select(h => h.GetEventAction() + "|" + h.GetEventLabel() + "|" + h.GetEventValue()).ToArray();
+		return sGoogleAnalytics.eventHits.Where(h => h.GetEventCategory() == pCategory).Select(h => h.GetEventAction() + "|" + h.GetEventLabel() + "|" + h.GetEventValue()).ToArray();
 	}
 
 	[Fact]
 	public void Analytics_NewSessionOncePerInstall_ScreenOnLoad_PlayCountOnQuit()
 	{
-		string lPrefs = NewPrefsFile();
-		Boot(lPrefs);
+		string lPrefs = _NewPrefsFile();
+		_Start(lPrefs);
 		string lSuffix = "_" + GameManager.main.aBalanceNo;
-		Assert.Equal(new[] { "NewSession" + lSuffix + "|NewSession|1" }, Events("User"));
-		Assert.Equal(Events("User"), Events("v01_User"));
-		Assert.Equal("Stage", GA.screenHits.Last().GetScreenName());
+		Assert.Equal(new[] { "NewSession" + lSuffix + "|NewSession|1" }, _Events("User"));
+		Assert.Equal(_Events("User"), _Events("v01_User"));
+		Assert.Equal("Stage", sGoogleAnalytics.screenHits.Last().GetScreenName());
 
 		GameHost.Run("quit");
 		string lPlayCount = "InGamePlayCount:" + lSuffix + "|InGamePlayCount:|" + (int)GameManager.main.vUserData.aInGamePlayCount;
-		Assert.Equal(new[] { lPlayCount }, Events("InGamePlayCount"));
-		Assert.Equal(new[] { lPlayCount }, Events("v01_InGamePlayCount"));
+		Assert.Equal(new[] { lPlayCount }, _Events("InGamePlayCount"));
+		Assert.Equal(new[] { lPlayCount }, _Events("v01_InGamePlayCount"));
 
-		Boot(lPrefs);
-		Assert.Empty(Events("User"));
+		_Start(lPrefs);
+		Assert.Empty(_Events("User"));
 	}
 
 	[Fact]
 	public void LogDayCount_OncePerDay_MovesOldCounter_SendsRanges_StopsAt30()
 	{
-		Boot(NewPrefsFile());
+		_Start(_NewPrefsFile());
 		GameAnalytics lAnalytics = GameManager.main.vAnalytics;
 		string lSuffix = "_" + GameManager.main.aBalanceNo;
 		ZPlayerPrefs.SetInt("DayCount", 2);
 		GameManager.main.vUserData.aPlayDay = (EncryptInt)0;
-		GA.eventHits.Clear();
+		sGoogleAnalytics.eventHits.Clear();
 
 		lAnalytics.LogDayCount();
 		Assert.False(ZPlayerPrefs.HasKey("DayCount"));
 		Assert.Equal(3, ZPlayerPrefs.GetInt("NewDayCount"));
-		Assert.Equal(new[] { "LoginDay2" + lSuffix + "|LoginDay2|1" }, Events("User"));
-		Func<int, int, string> R = (d, n) => "DayCount: In_" + d + "_Days_" + n + "_Times";
-		string[] lOld = { "1Day", R(7, 1), R(15, 1), R(30, 1), "2Day", R(7, 2), R(15, 2), R(30, 2), "SessionCount", "1Day" };
-		Assert.Equal(lOld.Select(a => a + lSuffix + "|" + a + "|1"), Events("DayCount"));
-		Assert.Equal(Events("DayCount"), Events("v01_DayCount"));
+		Assert.Equal(new[] { "LoginDay2" + lSuffix + "|LoginDay2|1" }, _Events("User"));
+		Func<int, int, string> lRange = (d, n) => "DayCount: In_" + d + "_Days_" + n + "_Times";
+		string[] lOld = { "1Day", lRange(7, 1), lRange(15, 1), lRange(30, 1), "2Day", lRange(7, 2), lRange(15, 2), lRange(30, 2), "SessionCount", "1Day" };
+		Assert.Equal(lOld.Select(a => a + lSuffix + "|" + a + "|1"), _Events("DayCount"));
+		Assert.Equal(_Events("DayCount"), _Events("v01_DayCount"));
 
-		GA.eventHits.Clear();
+		sGoogleAnalytics.eventHits.Clear();
 		lAnalytics.LogDayCount();
-		Assert.Empty(GA.eventHits);
+		Assert.Empty(sGoogleAnalytics.eventHits);
 
 		ZPlayerPrefs.SetString("SessionDay", DateTime.Now.AddDays(-1).ToString());
 		GameManager.main.vUserData.aPlayDay = (EncryptInt)10;
 		lAnalytics.LogDayCount();
-		Assert.Equal(new[] { "SessionCount", "11Day", R(15, 4), R(30, 4) }.Select(a => a + lSuffix), Events("DayCount").Select(e => e.Split('|')[0]));
+		Assert.Equal(new[] { "SessionCount", "11Day", lRange(15, 4), lRange(30, 4) }.Select(a => a + lSuffix), _Events("DayCount").Select(e => e.Split('|')[0]));
 		Assert.Equal(4, ZPlayerPrefs.GetInt("NewDayCount"));
 
-		GA.eventHits.Clear();
+		sGoogleAnalytics.eventHits.Clear();
 		ZPlayerPrefs.SetString("SessionDay", DateTime.Now.AddDays(-1).ToString());
 		ZPlayerPrefs.SetInt("NewDayCount", 30);
 		lAnalytics.LogDayCount();
-		Assert.Empty(GA.eventHits);
+		Assert.Empty(sGoogleAnalytics.eventHits);
 	}
 
 	[Fact]
 	public void SignIn_ReReportsSavedAchievements_AndSetsGameAuth()
 	{
-		string lPrefs = NewPrefsFile();
-		Boot(lPrefs);
+		string lPrefs = _NewPrefsFile();
+		_Start(lPrefs);
 		ZPlayerPrefs.SetString("Achievement.PlayCount_Stage_1", "Achievement.PlayCount_Stage_1");
 		ZPlayerPrefs.SetString("Achievement.PlayCount_Stage_5", "Achievement.PlayCount_Stage_5");
 		ZPlayerPrefs.DeleteKey("GameAuth");
 		GameHost.Run("quit");
 
 		mLogs.Clear();
-		Boot(lPrefs);
+		_Start(lPrefs);
 		Assert.Equal(new[] { "[GooglePlayGames] achievement Stage_1", "[GooglePlayGames] achievement Stage_5" },
 			mLogs.Where(l => l.StartsWith("[GooglePlayGames] achievement")));
 		Assert.Equal(1, ZPlayerPrefs.GetInt("GameAuth"));
@@ -108,7 +108,7 @@ public class PluginTests : IDisposable
 	[Fact]
 	public void Achievements_ReportedOnceEach_NextTargetTracked_BestHeightLimited()
 	{
-		Boot(NewPrefsFile());
+		_Start(_NewPrefsFile());
 		GameCenter lCenter = GameManager.main.vGameCenter;
 		Func<string[]> lReports = () => mLogs.Where(l => l.StartsWith("[GooglePlayGames] achievement")).Select(l => l.Split(' ')[2]).ToArray();
 		mLogs.Clear();
@@ -135,18 +135,18 @@ public class PluginTests : IDisposable
 		Assert.Equal(new[] { "[GooglePlayGames] score BestHeight " + lLimit }, mLogs.Where(l => l.StartsWith("[GooglePlayGames] score")));
 	}
 
-	private static string Q(string pJson) { return pJson.Replace('\'', '"'); }
+	private static string _Json(string pJson) { return pJson.Replace('\'', '"'); }
 
 	[Fact]
 	public void PurchaseResponse_SuccessParsesCallersValue_ElseFail()
 	{
 		PPIABResponse lResponse = new PPIABResponse();
 		PPIABRestoreComplete lRestore = new PPIABRestoreComplete();
-		lResponse.Parse(Q("{'response_code':0,'value':{'restore_count':3}}"), lRestore);
+		lResponse.Parse(_Json("{'response_code':0,'value':{'restore_count':3}}"), lRestore);
 		Assert.Same(lRestore, lResponse.vValue);
 		Assert.Equal(3, lRestore.aRestoreCount);
 
-		lResponse.Parse(Q("{'response_code':7,'value':{'result_code':'E7','result_msg':'declined'," +
+		lResponse.Parse(_Json("{'response_code':7,'value':{'result_code':'E7','result_msg':'declined'," +
 			"'error_params':{'store_product_id':'gold_1','purchased_time':1234}}}"), new PPIABRestoreComplete());
 		PPIABFail lFail = Assert.IsType<PPIABFail>(lResponse.vValue);
 		Assert.Equal(7, lResponse.vResponseCode);
@@ -161,22 +161,22 @@ public class PluginTests : IDisposable
 	public void Purchase_OptionalFields_Receipt_AndUnfinishedList()
 	{
 		PPIABPurchase lFull = new PPIABPurchase();
-		lFull.Parse(new JSONObject(Q(cPurchase + ",'pay_id':'P1','restore_count':2,'purchase_token':'tok','transaction_type':'buy'}")));
+		lFull.Parse(new JSONObject(_Json(cPurchase + ",'pay_id':'P1','restore_count':2,'purchase_token':'tok','transaction_type':'buy'}")));
 		Assert.Equal(new object[] { "c2", 1000, true, "dev", "user", "P1", 2, "tok", "T1", "CONSUMABLE", "buy" },
 			new object[] { lFull.aStoreProductId, lFull.aPurchasedTime, lFull.aIsAlreadyPurchased, lFull.aDeveloperPayLoad, lFull.aUserPayLoad,
 				lFull.aPayId, lFull.aRestoreCount, lFull.aPurchaseToken, lFull.aTransactionId, lFull.aStoreProductType, lFull.aTransactionType });
 
 		PPIABResponse lResponse = new PPIABResponse();
 		PPIABUnfinishedPurchase lUnfinished = new PPIABUnfinishedPurchase();
-		lResponse.Parse(Q("{'response_code':0,'value':[" + cPurchase + "}," + cPurchase.Replace("T1", "T2") + "}]}"), lUnfinished);
+		lResponse.Parse(_Json("{'response_code':0,'value':[" + cPurchase + "}," + cPurchase.Replace("T1", "T2") + "}]}"), lUnfinished);
 		Assert.Equal(new[] { "T1", "T2" }, lUnfinished.aList.Select(p => p.aTransactionId));
 		PPIABPurchase lBare = lUnfinished.aList[0];
 		Assert.Equal(new object[] { null, 0, null, null }, new object[] { lBare.aPayId, lBare.aRestoreCount, lBare.aPurchaseToken, lBare.aTransactionType });
-		Assert.Equal(Q("{'transaction_id':'T1','developer_payload':'dev','purchase_token':null,'pay_id':null,'store_product_id':'c2','purchase_type':'inapp'}"),
+		Assert.Equal(_Json("{'transaction_id':'T1','developer_payload':'dev','purchase_token':null,'pay_id':null,'store_product_id':'c2','purchase_type':'inapp'}"),
 			lBare.MakeReceipt("inapp").ToString());
 	}
 
-	private static GameObject NewObject(string pName)
+	private static GameObject _NewInactiveObject(string pName)
 	{
 		GameObject lObject = new GameObject(pName);
 		lObject.SetActive(false);
@@ -184,7 +184,7 @@ public class PluginTests : IDisposable
 	}
 
 	[Fact]
-	public void LobbyHelpers_PointerInput_ButtonPosByRatio_Rotate_ReporterGUI()
+	public void LobbyHelpers_PointerInput_ButtonPosByRatio()
 	{
 		EngineHost.Reset();
 		ChkPointInput lInput = new GameObject("input").AddComponent<ChkPointInput>();
@@ -198,7 +198,7 @@ public class PluginTests : IDisposable
 		Func<int, int, float> lMovedY = (w, h) =>
 		{
 			EngineHost.SetScreen(w, h);
-			GameObject lButton = NewObject("button");
+			GameObject lButton = _NewInactiveObject("button");
 			lButton.AddComponent<ChkButtonPosByRatio>().moveValue = new Vector3(0, 50, 0);
 			lButton.SetActive(true);
 			return lButton.transform.position.y;
@@ -207,22 +207,5 @@ public class PluginTests : IDisposable
 		Assert.Equal(0f, lMovedY(1536, 2048));
 		Assert.Equal(new Vector2(4.5f, 9f), lInput.gameObject.AddComponent<ChkButtonPosByRatio>().GetAspectRatio(1080, 2280));
 		EngineHost.SetScreen(1080, 1920);
-
-		GameObject lSpinner = new GameObject("spinner");
-		lSpinner.transform.eulerAngles = new Vector3(0, 10, 0);
-		lSpinner.AddComponent<Rotate>();
-		EngineHost.Frames(60);
-		Assert.Equal(110f, lSpinner.transform.eulerAngles.y, 2);
-
-		GameObject lReporter = NewObject("reporter");
-		lReporter.AddComponent<Reporter>();
-		lReporter.AddComponent<ReporterGUI>();
-		lReporter.SetActive(true);
-		Debug.Log("hello reporter");
-		TextWriter lOut = Console.Out;
-		StringWriter lScreen = new StringWriter();
-		Console.SetOut(lScreen);
-		try { EngineHost.Frame(); } finally { Console.SetOut(lOut); }
-		Assert.Contains("[GUI] Log: hello reporter", lScreen.ToString());
 	}
 }

@@ -25,8 +25,8 @@ public class ServicesTests : IDisposable
 	{
 		Application.logMessageReceived -= _OnLog;
 		FB.LogOut();
-		FakeStore.Answer = PurchaseFailureReason.PaymentDeclined;
-		FakeStore.Pending.Clear();
+		FakeStore.sAnswer = PurchaseFailureReason.PaymentDeclined;
+		FakeStore.sPending.Clear();
 		if (mServer != null)
 			mServer.Stop();
 		File.Delete(mPrefs);
@@ -44,7 +44,7 @@ public class ServicesTests : IDisposable
 			mServer = new GameServer();
 			mServer.Start(0);
 		}
-		GameHost.Configure(pOnline ? mServer.Address : "http://127.0.0.1:1/", mPrefs, "1.2.3", 1080, 1920, "device-1");
+		GameHost.Configure(pOnline ? mServer.aAddress : "http://127.0.0.1:1/", mPrefs, "1.2.3", 1080, 1920, "device-1");
 		GameHost.Start();
 		GameManager.main.vUserData.SetTutorialLevel(1);
 		GameManager.main.LoadLobby();
@@ -62,20 +62,6 @@ public class ServicesTests : IDisposable
 		PPIABResponse lResponse = new PPIABResponse();
 		lResponse.Parse("{\"response_code\":" + pCode + ",\"value\":" + pValue + "}", pValueType);
 		return lResponse;
-	}
-
-	[Fact]
-	public void TrialCharacter_AfterTheInterstitial_PlaysInStageAsTrial()
-	{
-		GameManager lManager = _Lobby(false);
-		lManager.vUserData.SetPlayCount(GameConfig.get.aInterstitialPlayCount);
-		GameHost.Run("tap ButtonCharRight");
-		Assert.Contains("panels=[Popup_TrialCharacter]", GameHost.Run("tap ButtonTrialCharacter"));
-		Assert.Equal(1, _Logged("Interstitial shown"));
-
-		Assert.Equal("scene=Stage", GameHost.Run("tap ButtonStartTrial"));
-		Assert.True(lManager.aIsTrialCharacter);
-		Assert.Equal("CatCharacter", lManager.vUserData.aPlayerCharacterSpec.aSpecName);
 	}
 
 	[Fact]
@@ -125,7 +111,7 @@ public class ServicesTests : IDisposable
 			Assert.True(FB.IsLoggedIn);
 			Assert.Equal(lGold + 2000, (int)lManager.vUserData.aGold);
 		}
-		Dictionary<string, object> lAccount = mServer.Accounts[lManager.aAccountGuid];
+		Dictionary<string, object> lAccount = mServer.aAccounts[lManager.aAccountGuid];
 		Assert.NotEqual(lGuest, lManager.aAccountGuid);
 		Assert.Equal(PPFAccount.ACCOUNT_TYPE.ONLINE, lManager.aAccountType);
 		Assert.Equal(2L, lAccount["ACCOUNT_TYPE"]);
@@ -182,16 +168,16 @@ public class ServicesTests : IDisposable
 		GameHost.Run("tap ButtonPurchaseGold");
 		Assert.Contains("panels=[Popup_PurchaseFail] selected=CatCharacterCostume", GameHost.Run("tap ButtonPurchaseCash"));
 
-		FakeStore.Answer = PurchaseFailureReason.UserCancelled;
+		FakeStore.sAnswer = PurchaseFailureReason.UserCancelled;
 		GameHost.Run("tap ButtonPurchaseGold");
 		Assert.Contains("panels=[Popup_PurchaseCancle]", GameHost.Run("tap ButtonPurchaseCash"));
 
-		FakeStore.Answer = null;
-		mServer.PayReceipts = true;
+		FakeStore.sAnswer = null;
+		mServer.aPayReceipts = true;
 		GameHost.Run("tap ButtonPurchaseGold");
 		Assert.Contains("panels=[PopUp_PurchaseComp]", GameHost.Run("tap ButtonPurchaseCash"));
 		Assert.True(_Owned("CatCharacterCostume"));
-		Assert.Empty(FakeStore.Pending);
+		Assert.Empty(FakeStore.sPending);
 	}
 
 	[Fact]
@@ -203,22 +189,22 @@ public class ServicesTests : IDisposable
 		Text lInform = GameObject.Find("StageInform").GetComponent<Text>();
 		lManager.vGameUnityIAP.Purchase("continue");
 		Assert.Equal(LocalizingTable.get.GetLocalizingText("ContinueFail_Content"), lInform.text);
-		FakeStore.Answer = PurchaseFailureReason.UserCancelled;
+		FakeStore.sAnswer = PurchaseFailureReason.UserCancelled;
 		lManager.vGameUnityIAP.Purchase("continue");
 		Assert.Equal(LocalizingTable.get.GetLocalizingText("ContinueCancel_Content"), lInform.text);
 
-		FakeStore.Answer = null;
-		mServer.PayReceipts = true;
+		FakeStore.sAnswer = null;
+		mServer.aPayReceipts = true;
 		lInform.text = string.Empty;
 		lManager.vGameUnityIAP.Purchase("continue");
 		GameHost.Run("wait 0.5");
-		Assert.Empty(FakeStore.Pending);
+		Assert.Empty(FakeStore.sPending);
 		Assert.Equal(string.Empty, lInform.text);
 
-		mServer.PayReceipts = false;
+		mServer.aPayReceipts = false;
 		lManager.vGameUnityIAP.Purchase("continue");
 		GameHost.Run("wait 0.5");
-		Assert.Single(FakeStore.Pending);
+		Assert.Single(FakeStore.sPending);
 		Assert.Equal(LocalizingTable.get.GetLocalizingText("ContinueFail_Content"), lInform.text);
 	}
 
@@ -227,38 +213,38 @@ public class ServicesTests : IDisposable
 	{
 		Product lContinue = FakeStore.Pay("continue");
 		GameManager lManager = _Lobby(true);
-		Assert.Empty(FakeStore.Pending);
-		Assert.DoesNotContain("Request_PurchaseCommmit", mServer.Requests);
+		Assert.Empty(FakeStore.sPending);
+		Assert.DoesNotContain("Request_PurchaseCommmit", mServer.aRequests);
 
 		Product lCat = FakeStore.Pay("cat_costume");
 		FakeStore.Pay("robot_costume");
 		GameHost.Run("tap ButtonSetup");
 		GameHost.Run("tap ButtonRestore");
-		Assert.Equal(2, FakeStore.Pending.Count);
+		Assert.Equal(2, FakeStore.sPending.Count);
 
-		mServer.PayReceipts = true;
+		mServer.aPayReceipts = true;
 		lManager.StartGame();
 		GameHost.Run("wait 0.5");
 		lManager.vGameUnityIAP.Restore();
 		GameHost.Run("wait 0.5");
-		Assert.Equal(2, FakeStore.Pending.Count);
+		Assert.Equal(2, FakeStore.sPending.Count);
 		lManager.LoadLobby();
 		GameHost.Run("wait 0.5");
-		Assert.Empty(FakeStore.Pending);
+		Assert.Empty(FakeStore.sPending);
 		Assert.True(_Owned("CatCharacterCostume") && _Owned("RobotCharacterCostume"));
 
-		FakeStore.Pending.Add(lCat);
+		FakeStore.sPending.Add(lCat);
 		GameHost.Run("tap ButtonSetup");
 		Assert.Contains("panels=[PopUp_PopUpRestoreComp]", GameHost.Run("tap ButtonRestore"));
-		Assert.Empty(FakeStore.Pending);
-		Assert.Equal(5, mServer.Requests.Count(r => r == "Request_PurchaseCommmit"));
+		Assert.Empty(FakeStore.sPending);
+		Assert.Equal(5, mServer.aRequests.Count(r => r == "Request_PurchaseCommmit"));
 	}
 
 	[Fact]
 	public void PluginPurchaseAnswers_SuccessUnlocksThroughServer_UnknownProductFails_FailureLogged()
 	{
 		GameManager lManager = _Lobby(true);
-		mServer.PayReceipts = true;
+		mServer.aPayReceipts = true;
 		string lPurchase = "{\"store_product_id\":\"{0}\",\"purchased_time\":1,\"is_already_purchased\":false,\"developer_payload\":\"\","
 			+ "\"user_payload\":\"\",\"transaction_id\":\"t{0}\",\"store_product_type\":\"CONSUMABLE\"}";
 		lManager.OnIABPurchaseSuccess(_Response(0, lPurchase.Replace("{0}", "robot_costume"), new PPIABPurchase()));

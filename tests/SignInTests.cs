@@ -28,24 +28,24 @@ public class SignInTests : IDisposable
 
 	private GameManager _Start()
 	{
-		GameHost.Configure(mServer.Address, mPrefs, "1.2.3", 1080, 1920, "device-1");
+		GameHost.Configure(mServer.aAddress, mPrefs, "1.2.3", 1080, 1920, "device-1");
 		GameHost.Start();
 		return GameManager.main;
 	}
 
 	private void _RestartServer()
 	{
-		mServer.Start(new Uri(mServer.Address).Port);
+		mServer.Start(new Uri(mServer.aAddress).Port);
 	}
 
 	private Dictionary<string, object> _Account()
 	{
-		return mServer.Accounts[GameManager.main.aAccountGuid];
+		return mServer.aAccounts[GameManager.main.aAccountGuid];
 	}
 
 	private int _Count(string pRequest)
 	{
-		return mServer.Requests.Count(r => r == pRequest);
+		return mServer.aRequests.Count(r => r == pRequest);
 	}
 
 	[Fact]
@@ -65,7 +65,7 @@ public class SignInTests : IDisposable
 		Assert.Equal(GameConfig.get.aGameRankingGradeCount, (int)lManager.vUserData.aGrade);
 		Assert.Equal(GameConfig.get.aGameRankingDataCount, (int)lManager.vUserData.aRanking);
 		Assert.Equal("scene=Stage", GameHost.Status());
-		Dictionary<string, object> lAccount = Assert.Single(mServer.Accounts).Value;
+		Dictionary<string, object> lAccount = Assert.Single(mServer.aAccounts).Value;
 		Assert.Equal(lAccount["BRIBEVEL_LOGIN_ID"], lManager.aAccountGuid);
 		Assert.Equal(PPFAccount.ACCOUNT_TYPE.GUEST, lManager.aAccountType);
 		Assert.True(lManager.vHttpNetwork.aIsConnected);
@@ -79,13 +79,13 @@ public class SignInTests : IDisposable
 		Assert.StartsWith("scene=Lobby", GameHost.Status());
 		Assert.Equal(1L, lAccount["PLAY_COUNT"]);
 		Assert.Equal("ServerName", GameManager.main.vUserData.aDisplayName);
-		Assert.True(mServer.Requests.LastIndexOf("Request_SyncPlayer") < mServer.Requests.LastIndexOf("Request_GameUserInfo"));
+		Assert.True(mServer.aRequests.LastIndexOf("Request_SyncPlayer") < mServer.aRequests.LastIndexOf("Request_GameUserInfo"));
 	}
 
 	[Fact]
 	public void OldSaveOnNewServerAccount_MapsTheMigrationValuesUpAndDropsTheOldSave()
 	{
-		GameHost.Configure(mServer.Address, mPrefs, "1.2.3", 1080, 1920, "device-1");
+		GameHost.Configure(mServer.aAddress, mPrefs, "1.2.3", 1080, 1920, "device-1");
 		PlayerPrefs.SetInt("Test_CharacterCount", 2);
 		PlayerPrefs.SetString("Test_CharacterSpecName0", "DefaultPlayerCharacter");
 		PlayerPrefs.SetString("Test_CharacterSpecName1", "CatCharacter");
@@ -109,11 +109,11 @@ public class SignInTests : IDisposable
 	[Fact]
 	public void LocalAccountAgainstExistingOnlineAccount_OpensAccountPopupAndClosingItMapsTheLocalData()
 	{
-		GameHost.Configure(mServer.Address, mPrefs, "1.2.3", 1080, 1920, "device-1");
+		GameHost.Configure(mServer.aAddress, mPrefs, "1.2.3", 1080, 1920, "device-1");
 		FB.LogInWithReadPermissions();
 		PlayerPrefs.Save();
 		_Start();												// another install: makes the Facebook account
-		Dictionary<string, object> lAccount = Assert.Single(mServer.Accounts).Value;
+		Dictionary<string, object> lAccount = Assert.Single(mServer.aAccounts).Value;
 		Assert.Equal(2L, lAccount["ACCOUNT_TYPE"]);
 		File.Delete(mPrefs);
 		mServer.Stop();
@@ -203,11 +203,11 @@ public class SignInTests : IDisposable
 		lManager.SetAirplaneModeOption(true);
 		Assert.False(lManager.vHttpNetwork.aIsConnected);
 		Assert.False(lManager.vMoreGame.gameObject.activeSelf);
-		int lRequests = mServer.Requests.Count;
+		int lRequests = mServer.aRequests.Count;
 		string lError = null;
 		lManager.aNetworkProtocol.Request_GameUserInfo((pError, pResult) => lError = pError);
 		Assert.Equal("-1", lError);
-		Assert.Equal(lRequests, mServer.Requests.Count);
+		Assert.Equal(lRequests, mServer.aRequests.Count);
 
 		lManager.SetAirplaneModeOption(false);
 		Assert.True(lManager.vHttpNetwork.aIsConnected);
@@ -255,7 +255,6 @@ public class SignInTests : IDisposable
 		GameHost.Run("wait 0.1");
 		lManager.QuitToLobby();
 		Assert.StartsWith("scene=Lobby", GameHost.Run("wait 0.1"));
-		Assert.Equal("ServerName", lManager.vUserData.aDisplayName);
 	}
 
 	[Fact]

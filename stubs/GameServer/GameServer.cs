@@ -24,16 +24,16 @@ public class GameServer
 		"FACEBOOK_LOGIN", "FACEBOOK_FEED_COUNT", "FACEBOOK_FEED_TIME" };
 
 	/// <summary>Store receipts (purchase commit, IAB unlock, continue) pay only when set; else refused with 105.</summary>
-	public bool PayReceipts;
+	public bool aPayReceipts { get; set; }
 
 	/// <summary>"http://127.0.0.1:port/" while started.</summary>
-	public string Address { get; private set; }
+	public string aAddress { get; private set; }
 
 	/// <summary>Each account's user info, by FJ_UUID (= BRIBEVEL_LOGIN_ID).</summary>
-	public readonly Dictionary<string, Dictionary<string, object>> Accounts = new Dictionary<string, Dictionary<string, object>>();
+	public Dictionary<string, Dictionary<string, object>> aAccounts { get; } = new Dictionary<string, Dictionary<string, object>>();
 
 	/// <summary>The names of the requests answered, in order.</summary>
-	public readonly List<string> Requests = new List<string>();
+	public List<string> aRequests { get; } = new List<string>();
 
 	private readonly Dictionary<string, string> mMembers = new Dictionary<string, string>();	// auth key -> FJ_UUID
 	private readonly Dictionary<string, string> mSessions = new Dictionary<string, string>();	// session -> FJ_UUID
@@ -50,13 +50,13 @@ public class GameServer
 			pPort = ((IPEndPoint)lProbe.LocalEndpoint).Port;
 			lProbe.Stop();
 		}
-		Address = "http://127.0.0.1:" + pPort + "/";
+		aAddress = "http://127.0.0.1:" + pPort + "/";
 		mListener = new HttpListener();
-		mListener.Prefixes.Add(Address);
+		mListener.Prefixes.Add(aAddress);
 		mListener.Start();
 		HttpListener lListener = mListener;
 		new Thread(() => _Serve(lListener)) { IsBackground = true }.Start();
-		return Address;
+		return aAddress;
 	}
 
 	public void Stop()
@@ -94,7 +94,7 @@ public class GameServer
 
 	private Dictionary<string, object> _Handle(string pName, JsonElement pBody)
 	{
-		Requests.Add(pName);
+		aRequests.Add(pName);
 		switch (pName)
 		{
 			case "Request_Check_Alive":
@@ -112,7 +112,7 @@ public class GameServer
 		string lLoginId;
 		if (mSessions.TryGetValue(_Text(pBody, "SESSION"), out lLoginId) == false)
 			return _Error(cErrorSession);
-		Dictionary<string, object> lUserInfo = Accounts[lLoginId];
+		Dictionary<string, object> lUserInfo = aAccounts[lLoginId];
 		int lError;
 
 		switch (pName)
@@ -163,12 +163,12 @@ public class GameServer
 	private Dictionary<string, object> _Login(string pLoginId, int pLinkType)
 	{
 		string lNow = DateTime.UtcNow.ToString("s");
-		if (Accounts.TryGetValue(pLoginId, out Dictionary<string, object> lUserInfo) == false)
+		if (aAccounts.TryGetValue(pLoginId, out Dictionary<string, object> lUserInfo) == false)
 		{
-			lUserInfo = Accounts[pLoginId] = new Dictionary<string, object>
+			lUserInfo = aAccounts[pLoginId] = new Dictionary<string, object>
 			{
 				["BRIBEVEL_LOGIN_ID"] = pLoginId, ["NEW_ACCOUNT"] = 1L, ["ACCOUNT_TYPE"] = pLinkType == 1 ? 2L : 1L,
-				["GSN"] = (long)Accounts.Count + 1, ["NICKNAME"] = "Player" + (Accounts.Count + 1), ["GOLD"] = 500L, ["GRADE"] = 30L,
+				["GSN"] = (long)aAccounts.Count + 1, ["NICKNAME"] = "Player" + (aAccounts.Count + 1), ["GOLD"] = 500L, ["GRADE"] = 30L,
 				["CHAR_SELECTION"] = 1001L, ["CHAR_STATE"] = 1L, ["PLAY_COUNT"] = 0L, ["BEST_HEIGHT"] = 0L,
 				["FIRST_SKILL_COUNT"] = 0L, ["SECOND_SKILL_COUNT"] = 0L, ["GAME_VERSION"] = 0L, ["OS"] = 1L, ["REG_DATE"] = DateTime.Now.ToString("s"),
 				["FACEBOOK_LOGIN"] = 0L, ["FACEBOOK_FEED_COUNT"] = 0L, ["FACEBOOK_FEED_TIME"] = new DateTime().ToString("s"),
@@ -193,7 +193,7 @@ public class GameServer
 		string lReceipt = _Text(pBody, "RECEIPT");
 		if (mReceipts.Contains(lReceipt))
 			return cErrorReceiptUsed;
-		if (PayReceipts == false)
+		if (aPayReceipts == false)
 			return cErrorReceiptRefused;
 		mReceipts.Add(lReceipt);
 		return 0;

@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), the billing service: not rebuilt. Only what GameUnityIAP
 // calls. The store answers every purchase unpaid (PaymentDeclined) and holds no owned or pending products;
-// only a test's own call (FakeStore.Answer, FakeStore.Pay) makes it pay or have pending products.
+// only a test's own call (FakeStore.sAnswer, FakeStore.Pay) makes it pay or have pending products.
 using System;
 using System.Collections.Generic;
 
@@ -78,7 +78,7 @@ namespace UnityEngine.Purchasing
         {
             FakeStore lStore = new FakeStore(listener, builder.mProductIds);
             listener.OnInitialized(lStore, lStore);
-            foreach (Product lProduct in FakeStore.Pending.ToArray())
+            foreach (Product lProduct in FakeStore.sPending.ToArray())
                 listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = lProduct });
         }
     }
@@ -86,38 +86,38 @@ namespace UnityEngine.Purchasing
     public class FakeStore : IStoreController, IExtensionProvider, IGooglePlayStoreExtensions
     {
         /// <summary>How purchases are answered; null pays. Tests set it.</summary>
-        public static PurchaseFailureReason? Answer = PurchaseFailureReason.PaymentDeclined;
+        public static PurchaseFailureReason? sAnswer = PurchaseFailureReason.PaymentDeclined;
 
         /// <summary>Purchases paid but not yet confirmed.</summary>
-        public static readonly List<Product> Pending = new List<Product>();
+        public static readonly List<Product> sPending = new List<Product>();
 
         private static int sTransactionNo;
 
         private readonly IStoreListener mListener;
         private readonly HashSet<string> mProductIds;
 
-        internal FakeStore(IStoreListener listener, HashSet<string> productIds)
+        internal FakeStore(IStoreListener pListener, HashSet<string> pProductIds)
         {
-            mListener = listener;
-            mProductIds = productIds;
+            mListener = pListener;
+            mProductIds = pProductIds;
         }
 
         /// <summary>A paid purchase, left pending until confirmed. Tests call it for pending products.</summary>
-        public static Product Pay(string productId)
+        public static Product Pay(string pProductId)
         {
             sTransactionNo++;
             Product lProduct = new Product
             {
-                definition = new ProductDefinition { id = productId },
-                receipt = "{\"Store\":\"FakeStore\",\"TransactionID\":\"" + sTransactionNo + "\",\"Payload\":\"" + productId + "\"}"
+                definition = new ProductDefinition { id = pProductId },
+                receipt = "{\"Store\":\"FakeStore\",\"TransactionID\":\"" + sTransactionNo + "\",\"Payload\":\"" + pProductId + "\"}"
             };
-            Pending.Add(lProduct);
+            sPending.Add(lProduct);
             return lProduct;
         }
 
         public void InitiatePurchase(string productId)
         {
-            PurchaseFailureReason? lAnswer = mProductIds.Contains(productId) ? Answer : PurchaseFailureReason.ProductUnavailable;
+            PurchaseFailureReason? lAnswer = mProductIds.Contains(productId) ? sAnswer : PurchaseFailureReason.ProductUnavailable;
             Debug.Log("Store purchase: " + productId + " - " + (lAnswer == null ? "paid" : lAnswer.ToString()));
             if (lAnswer != null)
                 mListener.OnPurchaseFailed(new Product { definition = new ProductDefinition { id = productId } }, lAnswer.Value);
@@ -128,12 +128,12 @@ namespace UnityEngine.Purchasing
         public void ConfirmPendingPurchase(Product product)
         {
             Debug.Log("Store confirmed: " + product.definition.id);
-            Pending.Remove(product);
+            sPending.Remove(product);
         }
 
         public void RestoreTransactions(Action<bool> callback)
         {
-            foreach (Product lProduct in Pending.ToArray())
+            foreach (Product lProduct in sPending.ToArray())
                 mListener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = lProduct });
             callback(true);
         }

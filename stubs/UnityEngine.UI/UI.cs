@@ -37,7 +37,6 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text { get; set; }
-        public Font font { get; set; }
     }
 
     public class InputField : Behaviour

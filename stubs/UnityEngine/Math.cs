@@ -30,10 +30,6 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-        public static bool operator ==(Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
-        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-        public override bool Equals(object pOther) { return pOther is Vector3 && this == (Vector3)pOther; }
-        public override int GetHashCode() { return HashCode.Combine(x, y, z); }
         public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 

@@ -56,10 +56,6 @@ namespace UnityEngine
         internal bool mDestroyed;
         private bool mActiveSelf = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string pName)
         {
             name = pName;
@@ -118,14 +114,6 @@ namespace UnityEngine
             return mComponents.OfType<T>().ToArray();
         }
 
-        public T GetComponentInChildren<T>() where T : class
-        {
-            T lComponent = GetComponent<T>();
-            for (int i = 0; lComponent == null && i < transform.childCount; i++)
-                lComponent = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
-            return lComponent;
-        }
-
         public static GameObject Find(string pName)
         {
             return EngineHost.sObjects.FirstOrDefault(o => o.name == pName && o.activeInHierarchy);
@@ -150,33 +138,19 @@ namespace UnityEngine
         {
             return mGameObject.GetComponent<T>();
         }
-
-        public T GetComponentInChildren<T>() where T : class
-        {
-            return mGameObject.GetComponentInChildren<T>();
-        }
     }
 
     public class Behaviour : Component
     {
-        private bool mEnabled = true;
-
+        /// <summary>Nothing here turns a behaviour off by itself: its object's activity decides.</summary>
         public bool enabled
         {
-            get { return mEnabled; }
-            set
-            {
-                if (mEnabled == value)
-                    return;
-                mEnabled = value;
-                if (gameObject.activeInHierarchy && this is MonoBehaviour)
-                    EngineHost.OnEnabledChanged((MonoBehaviour)this, value);
-            }
+            get { return true; }
         }
 
         public bool isActiveAndEnabled
         {
-            get { return mEnabled && gameObject.activeInHierarchy; }
+            get { return gameObject.activeInHierarchy; }
         }
     }
 
@@ -198,11 +172,6 @@ namespace UnityEngine
         {
             return EngineHost.StartCoroutine(this, pRoutine);
         }
-
-        public void StopAllCoroutines()
-        {
-            EngineHost.StopCoroutines(this);
-        }
     }
 
     public class Transform : Component
@@ -223,16 +192,6 @@ namespace UnityEngine
         {
             get { return mParent; }
             set { SetParent(value); }
-        }
-
-        public int childCount
-        {
-            get { return mChildren.Count; }
-        }
-
-        public Transform GetChild(int pIndex)
-        {
-            return mChildren[pIndex];
         }
 
         internal List<Transform> children

@@ -60,9 +60,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return 1f / 60f; } }
-        public static float time { get { return EngineHost.sTime; } }
         public static float realtimeSinceStartup { get { return EngineHost.sTime; } }
-        public static int frameCount { get { return EngineHost.sFrameCount; } }
     }
 
     /// <summary>Kept in one JSON file (SetFile); written by Save and when the application quits.</summary>
@@ -86,10 +84,8 @@ namespace UnityEngine
             {
                 if (lPair.Value.ValueKind == JsonValueKind.String)
                     sValues[lPair.Key] = lPair.Value.GetString();
-                else if (lPair.Value.TryGetInt32(out int lInt))
-                    sValues[lPair.Key] = lInt;
                 else
-                    sValues[lPair.Key] = lPair.Value.GetSingle();
+                    sValues[lPair.Key] = lPair.Value.GetInt32();
             }
         }
 
@@ -104,11 +100,9 @@ namespace UnityEngine
         public static void DeleteAll() { sValues.Clear(); }
 
         public static void SetInt(string pKey, int pValue) { sValues[pKey] = pValue; }
-        public static void SetFloat(string pKey, float pValue) { sValues[pKey] = pValue; }
         public static void SetString(string pKey, string pValue) { sValues[pKey] = pValue; }
 
         public static int GetInt(string pKey, int pDefault = 0) { return _Get(pKey, pDefault); }
-        public static float GetFloat(string pKey, float pDefault = 0f) { return _Get(pKey, pDefault); }
         public static string GetString(string pKey, string pDefault = "") { return _Get(pKey, pDefault); }
 
         private static T _Get<T>(string pKey, T pDefault)
@@ -161,13 +155,6 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = clip != null;
-            if (isPlaying)
-                Console.WriteLine("Play: " + clip.name);
-        }
 
         public void PlayOneShot(AudioClip pClip)
         {
