@@ -158,8 +158,8 @@ public class GameServer
 		return new Dictionary<string, object>(lUserInfo);
 	}
 
-	/// <summary>Makes the account on its first login (with the game's start gold, REG_DATE in local time as the
-	/// client reads it); pLinkType is AccountLinkType (0 guest, 1 Facebook).</summary>
+	/// <summary>Makes the account on its first login (with the game's start gold; REG_DATE marked as UTC, so the
+	/// client reads it in its own time zone); pLinkType is AccountLinkType (0 guest, 1 Facebook).</summary>
 	private Dictionary<string, object> _Login(string pLoginId, int pLinkType)
 	{
 		string lNow = DateTime.UtcNow.ToString("s");
@@ -170,7 +170,7 @@ public class GameServer
 				["BRIBEVEL_LOGIN_ID"] = pLoginId, ["NEW_ACCOUNT"] = 1L, ["ACCOUNT_TYPE"] = pLinkType == 1 ? 2L : 1L,
 				["GSN"] = (long)aAccounts.Count + 1, ["NICKNAME"] = "Player" + (aAccounts.Count + 1), ["GOLD"] = 500L, ["GRADE"] = 30L,
 				["CHAR_SELECTION"] = 1001L, ["CHAR_STATE"] = 1L, ["PLAY_COUNT"] = 0L, ["BEST_HEIGHT"] = 0L,
-				["FIRST_SKILL_COUNT"] = 0L, ["SECOND_SKILL_COUNT"] = 0L, ["GAME_VERSION"] = 0L, ["OS"] = 1L, ["REG_DATE"] = DateTime.Now.ToString("s"),
+				["FIRST_SKILL_COUNT"] = 0L, ["SECOND_SKILL_COUNT"] = 0L, ["GAME_VERSION"] = 0L, ["OS"] = 1L, ["REG_DATE"] = lNow + "Z",
 				["FACEBOOK_LOGIN"] = 0L, ["FACEBOOK_FEED_COUNT"] = 0L, ["FACEBOOK_FEED_TIME"] = new DateTime().ToString("s"),
 			};
 		}
