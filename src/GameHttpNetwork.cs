@@ -45,10 +45,7 @@ public class GameHttpNetwork : MonoBehaviour, IGameNetworkProtocol
 	public void InitNetwork()
 	{
 		if (GameManager.main.aIsAirplaneModeOn)
-		{
-			SetServerStatus(false);
 			return;
-		}
 
 		Request_Check_Alive(delegate(string pError, object pResult)
 		{

@@ -1,20 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// Localized text component. Keeps the fonts GameManager gives it.
+/// Localized text component. Keeps the same fonts as LocalizingLabel, whose SetLocalizingFont it shares.
 /// </summary>
-public class LocalizingText : MonoBehaviour
+public class LocalizingText : LocalizingLabel
 {
-	public static Font sDefaultFont;
-
-	public static Font sRecommendedFont;
-
-	public static Font sThaiFont;
-
-	public static void SetLocalizingFont(Font pDefaultFont, Font pRecommendedFont, Font pThaiFont)
-	{
-		sDefaultFont = pDefaultFont;
-		sRecommendedFont = pRecommendedFont;
-		sThaiFont = pThaiFont;
-	}
 }

@@ -143,11 +143,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         /// <summary>Nothing here turns a behaviour off by itself: its object's activity decides.</summary>
-        public bool enabled
-        {
-            get { return true; }
-        }
-
         public bool isActiveAndEnabled
         {
             get { return gameObject.activeInHierarchy; }
