@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Sends game events to Google Analytics and tracks login days in ZPlayerPrefs: the day count, the
@@ -358,9 +359,9 @@ public class GameAnalytics : MonoBehaviour
         if (ZPlayerPrefs.HasKey(cSessionDayPrefKey))
         {
             string lSessionDay = ZPlayerPrefs.GetString(cSessionDayPrefKey, DateTime.Now.ToString());
-            // Parses with the current culture, the same culture ToString used when it was saved; a
-            // culture change between runs can make this throw.
-            DateTime lLastSessionDateTime = DateTime.Parse(lSessionDay);
+            // Saved in the invariant culture. A value that cannot be read counts as an earlier day,
+            // so the batch is logged and the value saved again below.
+            DateTime lLastSessionDateTime = GameUserData.ParsePrefDate(lSessionDay, DateTime.MinValue);
 
             // Only one day-count batch per calendar day; the stored timestamp is compared by date
             // only, in local time.
@@ -388,7 +389,7 @@ public class GameAnalytics : MonoBehaviour
         // 1.
         lDayCount++;
         ZPlayerPrefs.SetInt(cDayCountPrefKey, lDayCount);
-        ZPlayerPrefs.SetString(cSessionDayPrefKey, DateTime.Now.ToString());
+        ZPlayerPrefs.SetString(cSessionDayPrefKey, DateTime.Now.ToString(CultureInfo.InvariantCulture));
 
 
         int lPlayDay = (int)GameManager.main.vUserData.aPlayDay;

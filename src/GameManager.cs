@@ -862,8 +862,8 @@ public class GameManager : MonoBehaviour
 
         int lLoginBalanceNo = int.Parse(lServerData["GSN"].ToString());
         // The balance number is the server GSN modulo the variation seed. For example, GSN 1234
-        // with seed 10 gives balance 4.
-        SetBalance(lLoginBalanceNo % GameConfig.get.aBalanceVariationSeed);
+        // with seed 10 gives balance 4. A seed of 0 turns switching off, and SetBalance ignores it.
+        SetBalance(GameConfig.get.aBalanceVariationSeed > 0 ? lLoginBalanceNo % GameConfig.get.aBalanceVariationSeed : aBalanceNo);
 
         // Reload the lobby when already there, so it shows the data just applied.
         if (SceneManager.GetActiveScene().name == vLobbySceneName)
@@ -911,7 +911,7 @@ public class GameManager : MonoBehaviour
                     vUserData.SetServerData(pUserInfo);
 
                     int lLoginBalanceNo = int.Parse(lServerData["GSN"].ToString());
-                    SetBalance(lLoginBalanceNo % GameConfig.get.aBalanceVariationSeed);
+                    SetBalance(GameConfig.get.aBalanceVariationSeed > 0 ? lLoginBalanceNo % GameConfig.get.aBalanceVariationSeed : aBalanceNo);
 
                     ForceStartGame();
                 }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using ProtocolLib;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// 게임 캐릭터 정보. 
@@ -565,16 +566,15 @@ public class GameUserData : MonoBehaviour
 
 
 		int charState = (int)aTempCharState;
-		// This adds up the decimal digits of the character state, so 201 gives 3. That matches the
-		// number of specs a state decodes to only while every digit is 0, 1 or 2. The loop runs at
-		// least once, so a state of 0 still counts 0.
+		// Counts the specs each decimal digit decodes to: 1 for a 1, both ranks for 2 or more, so
+		// 201 and 301 both give 3. The loop runs at least once, so a state of 0 still counts 0.
+		aTempCharacterCount = 0;
 		do
 		{
 		    
 
 
-		    // The total builds on the value left from any earlier call and is not cleared first.
-		    aTempCharacterCount = aTempCharacterCount + charState % 10;
+		    aTempCharacterCount = aTempCharacterCount + Math.Min(charState % 10, 2);
 			
 		    charState = charState/10;
 
@@ -612,7 +612,7 @@ public class GameUserData : MonoBehaviour
 		DateTime lRegDate = DateTime.Parse((string)lUserInfo["REG_DATE"]);
 
 		SetPrefString(cDisplayNamePrefKey, lNickname);
-		SetPrefString(cGameStartTimePrefKey, lRegDate.ToString());
+		SetPrefString(cGameStartTimePrefKey, lRegDate.ToString(CultureInfo.InvariantCulture));
 		SetPrefInt(cPlayCountPrefKey, lPlayCount);
 		SetPrefInt(cGoldPrefKey, lGold);
 		SetPrefInt(cGradePrefKey, lGrade);
@@ -678,7 +678,7 @@ public class GameUserData : MonoBehaviour
 		ZPlayerPrefs.DeleteKey("Test_" + cPlayCountPrefKey);
 		ZPlayerPrefs.DeleteKey("Test_" + cGoldPrefKey);
 		ZPlayerPrefs.DeleteKey("Test_" + cEvaluationStarPrefKey);
-		ZPlayerPrefs.DeleteKey("Test_ " + cTutorialLevelPrefKey);		
+		ZPlayerPrefs.DeleteKey("Test_" + cTutorialLevelPrefKey);		
 		ZPlayerPrefs.DeleteKey("Test_" + cCharacterCountPrefKey);
 		ZPlayerPrefs.DeleteKey("Test_" + cCharacterSpecNamePrefKey);
 		ZPlayerPrefs.DeleteKey("Test_" + cPlayerCharacterPrefKey);
@@ -701,7 +701,7 @@ public class GameUserData : MonoBehaviour
 		string lGameStartTime;
 		if (!CheckPrefKey(cGameStartTimePrefKey))
 		{
-			lGameStartTime = DateTime.Now.ToString();
+			lGameStartTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 			SetPrefString(cGameStartTimePrefKey, lGameStartTime);
 
 			aStartDay = lGameStartTime;
@@ -713,10 +713,9 @@ public class GameUserData : MonoBehaviour
 			aStartDay = lGameStartTime;
 		}
 
-		// The start time is stored as text in the current culture's format, so it only parses back
-		// reliably under the same culture. The same applies to the attendance, mission and trial
-		// dates below.
-		DateTime lStartDay = DateTime.Parse(lGameStartTime);
+		// The start time, like the attendance and mission dates below, is saved in the invariant
+		// culture, so it parses back after the device's culture changes.
+		DateTime lStartDay = ParsePrefDate(lGameStartTime, DateTime.Now);
 		TimeSpan lPlayTime = DateTime.Now - lStartDay;
 
 		vManager.vPlayTimeLog = lPlayTime.ToString();
@@ -797,7 +796,7 @@ public class GameUserData : MonoBehaviour
 
 		aAttendanceNo = (EncryptInt)GetPrefInt(cAttendanceNo, 0);
 		aAttendanceDayCount = (EncryptInt)GetPrefInt(cAttendanceDayCount, 0);
-		aAttendanceDate = DateTime.Parse(GetPrefString(cAttendanceDate, NodeUtil.cDateTimeMinTime.ToString()));
+		aAttendanceDate = ParsePrefDate(GetPrefString(cAttendanceDate, string.Empty), NodeUtil.cDateTimeMinTime);
 
 		LoadMissionRecord();
 
@@ -1096,7 +1095,7 @@ public class GameUserData : MonoBehaviour
 	public void SetAttendanceDate(DateTime pAttendanceDate)
 	{
 		aAttendanceDate = pAttendanceDate;
-		SetPrefString(cAttendanceDate, aAttendanceDate.ToString());
+		SetPrefString(cAttendanceDate, aAttendanceDate.ToString(CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>
@@ -1295,7 +1294,7 @@ public class GameUserData : MonoBehaviour
 		if (lIsUpdated)
 		{
 			aMissionRecord.aMissionDate = lCurrentTime;
-			SetPrefString(cMissionDatePrefKey, lCurrentTime.ToString());
+			SetPrefString(cMissionDatePrefKey, lCurrentTime.ToString(CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -1406,7 +1405,7 @@ public class GameUserData : MonoBehaviour
 		}
 		else
 		{
-			aMissionRecord.aMissionDate = DateTime.Parse(lMissionDateString);
+			aMissionRecord.aMissionDate = ParsePrefDate(lMissionDateString, DateTime.Now.AddDays(-1));
 		}
 			
 		aMissionRecord.aMissionStage = (EncryptInt)GetPrefInt(cMissionStagePrefKey, 1);
@@ -1443,5 +1442,19 @@ public class GameUserData : MonoBehaviour
 		// Each part is compared on its own, so any later part is enough. Example: from 31 Jan to 1
 		// Feb, the month is larger, which counts as past even though the day is smaller.
 		return lCurrentDate.Year > pOriginDate.Year || lCurrentDate.Month > pOriginDate.Month || lCurrentDate.Day > pOriginDate.Day;
+	}
+
+	/// <summary>
+	/// Reads a saved date: in the invariant culture it is saved in, else in the current culture of a
+	/// value saved before that; pDefault when neither reads it.
+	/// </summary>
+	public static DateTime ParsePrefDate(string pText, DateTime pDefault)
+	{
+		DateTime lDate;
+		if (DateTime.TryParse(pText, CultureInfo.InvariantCulture, DateTimeStyles.None, out lDate) || DateTime.TryParse(pText, out lDate))
+		{
+			return lDate;
+		}
+		return pDefault;
 	}
 }

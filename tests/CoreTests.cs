@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -53,7 +54,15 @@ public class CoreTests
 	[Fact]
 	public void UserData_GoldPlayCountBestHeightAndUnlock()
 	{
-		GameUserData lUser = _Start().vUserData;
+		CultureInfo lCulture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+		GameUserData lUser;
+		try
+		{
+			lUser = _Start().vUserData;
+			lUser.SetAttendanceDate(DateTime.Now.AddDays(-3));
+		}
+		finally { CultureInfo.CurrentCulture = lCulture; }
 		Assert.Equal(1, (int)lUser.aPlayCount);
 
 		lUser.ChangeGold(GameNetworkProtocol.GoldChangeType.PlayReward, 120);
@@ -83,8 +92,11 @@ public class CoreTests
 		Assert.Equal(2, lUser.GetPrefInt("CharacterCount", 0));
 		Assert.Equal("CatCharacter", lUser.GetPrefString("CharacterSpecName1", null));
 
-		// Kept per account: Load reads it all back.
-		lUser.Load();
+		// Kept per account: Load reads it all back, also the dates under another culture.
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
+		try { lUser.Load(); }
+		finally { CultureInfo.CurrentCulture = lCulture; }
+		Assert.Equal(DateTime.Now.AddDays(-3).Date, lUser.aAttendanceDate.Date);
 		Assert.Equal(7, (int)lUser.aPlayCount);
 		Assert.True(lUser.CheckIsCharacterUnlocked(JumpCharacterSpecTable.get.FindSpec(2001)));
 	}

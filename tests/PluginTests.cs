@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using CombatJson;
@@ -76,9 +77,20 @@ public class PluginTests : IDisposable
 
 		ZPlayerPrefs.SetString("SessionDay", DateTime.Now.AddDays(-1).ToString());
 		GameManager.main.vUserData.aPlayDay = (EncryptInt)10;
-		lAnalytics.LogDayCount();
-		Assert.Equal(new[] { "SessionCount", "11Day", lRange(15, 4), lRange(30, 4) }.Select(a => a + lSuffix), _Events("DayCount").Select(e => e.Split('|')[0]));
-		Assert.Equal(4, ZPlayerPrefs.GetInt("NewDayCount"));
+		CultureInfo lCulture = CultureInfo.CurrentCulture;
+		try
+		{
+			// The day is saved under one culture and read back under another: still the same day.
+			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+			lAnalytics.LogDayCount();
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Assert.Equal(new[] { "SessionCount", "11Day", lRange(15, 4), lRange(30, 4) }.Select(a => a + lSuffix), _Events("DayCount").Select(e => e.Split('|')[0]));
+			Assert.Equal(4, ZPlayerPrefs.GetInt("NewDayCount"));
+			sGoogleAnalytics.eventHits.Clear();
+			lAnalytics.LogDayCount();
+			Assert.Empty(sGoogleAnalytics.eventHits);
+		}
+		finally { CultureInfo.CurrentCulture = lCulture; }
 
 		sGoogleAnalytics.eventHits.Clear();
 		ZPlayerPrefs.SetString("SessionDay", DateTime.Now.AddDays(-1).ToString());

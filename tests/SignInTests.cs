@@ -23,6 +23,7 @@ public class SignInTests : IDisposable
 	{
 		mServer.Stop();
 		FB.LogOut();
+		GameConfig.get.aBalanceVariationSeed = new GameConfig().aBalanceVariationSeed;
 		File.Delete(mPrefs);
 	}
 
@@ -75,6 +76,7 @@ public class SignInTests : IDisposable
 		GameHost.Run("quit");
 
 		lAccount["NICKNAME"] = "ServerName";
+		GameConfig.get.aBalanceVariationSeed = 0;				// balance switching off
 		_Start();
 		Assert.StartsWith("scene=Lobby", GameHost.Status());
 		Assert.Equal(1L, lAccount["PLAY_COUNT"]);
@@ -93,6 +95,7 @@ public class SignInTests : IDisposable
 		PlayerPrefs.SetInt("Test_Gold", 777);
 		PlayerPrefs.SetInt("Test_PlayCount", 9);
 		PlayerPrefs.Save();
+		GameConfig.get.aBalanceVariationSeed = 0;				// balance switching off
 
 		GameManager lManager = _Start();
 		Assert.StartsWith("scene=Lobby", GameHost.Status());
